@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using DevExpress.Data;
+using DevExpress.Web;
+using DevExpress.Web.Data;
+using DevExpress.Web.Internal;
+using conexion.Clases;
+using conexion.Plugins;
+using conexion.Entidades;
+using System.Windows.Forms;
+
+using System.ComponentModel.Design;
+using DevExpress.Utils.Design;
+using DevExpress.Dialogs;
+
+
+
+using System.Web.Security;
+using System.Web.UI;
+using System.Security;
+using System.Security.Principal;
+using System.Security.AccessControl;
+
+using System.Data.SqlClient;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls.WebParts;
+using System.ServiceModel.Channels;
+
+using System.Web.Services;
+
+using System.Web.Configuration;
+using DevExpress.Web.Rendering;
+using DevExpress.XtraPrinting;
+
+
+namespace DXWebApplication
+{
+    public partial class Formulario_web18 : System.Web.UI.Page
+    {
+        /// <summary>
+        /// Reports for closed periods are read through this business-logic object, which is shared
+        /// by every handler on the page.
+        /// </summary>
+        logicaDatos.logicaNegocioARCSA logicaDatosARCSA = new logicaDatos.logicaNegocioARCSA();
+
+
+
+        /// <summary>
+        /// On a callback, the grids are rebound from the lists cached in Session, so paging and
+        /// sorting work without querying the data layer again.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            {
+                if (!IsCallback)
+                {
+                    this.Periodo();
+
+
+                }
+                else
+                {
+                    if (Session["cabecera"] != null)
+                    {
+                        grdReporteCabecera.DataSource = Session["cabecera"] as List<ReporteCabeceraModel>;
+                        grdReporteCabecera.DataBind();
+                    }
+
+                    if (Session["detalle"] != null)
+                    {
+                        grdCrearRepDetalle.DataSource = Session["detalle"] as List<ReporteDetalleModel>;
+                        grdCrearRepDetalle.DataBind();
+                    }
+
+                }
+
+
+            }
+
+        }
+
+
+
+
+
+        private void ShowPopupMessage(string message, string title)
+        {
+            lblMessage.Text = message;
+            PopupMessageBox.HeaderText = title;
+            PopupMessageBox.ShowOnPageLoad = true;
+
+        }
+
+        protected void btnOK_cerraralert(object sender, EventArgs e)
+        {
+            PopupMessageBox.ShowOnPageLoad = false;
+        }
+
+
+        //METODOS
+        protected void btnReporteCabecera(object sender, EventArgs e)
+        {
+            // Every action needs a period, because the combo value is split into its parts below.
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+                return;
+            }
+
+            string valorCbx = cbxPeriodo.Value.ToString();
+            // The combo value is expected in the form "part-part", so partes[1] throws if the
+            // value has no '-'.
+            string[] partes = valorCbx.Split('-');
+
+            string anio = partes[0];
+            string mes = partes[1];
+
+            // The first part of the value is stored as the month and the second as the year. The
+            // names are crossed relative to btnReporteDetalle, which reads partes[0] as the year.
+            int mess = Convert.ToInt32(anio);
+            int annio = Convert.ToInt32(mes);
+
+
+            // The numbers are kept in Session so the Excel export can rebuild the same header
+            // report without reading the combo again.
+            Session["anio"] = annio;
+            Session["mes"] = mess;
+
+
+
+
+
+            List<ReporteCabeceraModel> listaCabeceraARCSA = logicaDatosARCSA.reporteCabeceraModel(annio, mess, "ureporte");
+
+            // The cached list is what Page_Load rebinds on later callbacks.
+            Session["cabecera"] = listaCabeceraARCSA;
+
+            grdReporteCabecera.DataSource = listaCabeceraARCSA;
+            grdReporteCabecera.DataBind();
+
+        }
+
+
+        /// <summary>
+        /// This fills the period combo with the closed periods only, and keeps that list in
+        /// Session.
+        /// </summary>
+        public void Periodo()
+        {
+            List<PeriodosActivos> lismunicipio = logicaDatosARCSA.PeriodosCerradosAnio();
+            Session["periodos"] = lismunicipio;
+
+            cbxPeriodo.DataSource = lismunicipio;
+            cbxPeriodo.DataBind();
+        }
+
+
+
+
+        protected void btnReporteDetalle(object sender, EventArgs e)
+        {
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+                return;
+            }
+
+
+            string valorCbx = cbxPeriodo.Value.ToString();
+            string[] partes = valorCbx.Split('-');
+
+            string annio = partes[0];
+            string mess = partes[1];
+
+
+            // The detail report is called with the month first and the year second. The detail
+            // export passes its arguments in the opposite order.
+            List<ReporteDetalleModel> ListDetalleARCSA = logicaDatosARCSA.VerReporteDetalle(mess, annio);
+
+            // The detail list is cached so callbacks can rebind it.
+            Session["detalle"] = ListDetalleARCSA;
+
+            grdCrearRepDetalle.DataSource = ListDetalleARCSA;
+            grdCrearRepDetalle.DataBind();
+
+
+        }
+
+        protected void btnExcelCabecera(object sender, System.EventArgs e)
+        {
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+                return;
+            }
+
+
+
+            // The export uses the values saved by btnReporteCabecera, not the current combo. If
+            // the header report was never run, Session is empty and Convert.ToInt32(null) gives 0
+            // for both.
+            int annio = Convert.ToInt32(Session["anio"]);
+            int mess = Convert.ToInt32(Session["mes"]);
+
+            List<ReporteCabeceraModel> listaCabeceraARCSA = logicaDatosARCSA.reporteCabeceraModel(annio, mess, "ureporte");
+
+
+
+            grdReporteCabecera.DataSource = listaCabeceraARCSA;
+            grdReporteCabecera.DataBind();
+            // The export writes the xlsx file straight into the HTTP response, so the grid has to
+            // be bound with data first.
+            grdReporteCabecera.ExportXlsxToResponse(new XlsxExportOptions());
+
+
+
+
+
+
+        }
+
+
+        protected void btnExcelDetalle(object sender, System.EventArgs e)
+        {
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+                return;
+            }
+
+
+            // This throws NullReferenceException when the header report has not been run in this
+            // session, because only btnReporteCabecera sets these keys.
+            string annio = Session["anio"].ToString();
+            string mess = Session["mes"].ToString();
+
+
+
+            List<ReporteDetalleModel> ListDetalleARCSA = logicaDatosARCSA.VerReporteDetalle(annio, mess);
+
+            grdCrearRepDetalle.DataSource = ListDetalleARCSA;
+            grdCrearRepDetalle.DataBind();
+            // The export streams the bound detail grid to the response as xlsx.
+            grdCrearRepDetalle.ExportXlsxToResponse(new XlsxExportOptions());
+
+
+
+
+
+
+        }
+
+
+
+
+
+
+
+
+    }
+}

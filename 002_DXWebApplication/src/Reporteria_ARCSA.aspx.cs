@@ -1,0 +1,270 @@
+using DevExpress.Web;
+using DevExpress.XtraPrinting;
+using logicaDatos;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace DXWebApplication
+{
+    public partial class Formulario_web11 : System.Web.UI.Page
+    {
+        logicaNegocioARCSA logicaDatosARCSA = new logicaNegocioARCSA();
+        /// <summary>
+        /// On a full load the period list is queried fresh. On a callback the grids and the combo
+        /// are rebound from the lists kept in Session, because their data sources are not kept
+        /// between requests.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsCallback)
+            {
+                Periodo();
+            }
+            else
+            {
+                if (Session["mesAnterior"] != null)
+                {
+                    var data = (List<conexion.Entidades.MovimientosMesAnteriorModell>)Session["mesAnterior"];
+                    grdMovimientosMesAnterior.DataSource = data;
+                    grdMovimientosMesAnterior.DataBind();
+                }
+
+                if (Session["cabecera"] != null)
+                {
+                    var data = (List<conexion.Entidades.ReporteCabeceraModel>)Session["cabecera"];
+                    grdReporteCabecera.DataSource = data;
+                    grdReporteCabecera.DataBind();
+                }
+
+                if (Session["periodos"] != null)
+                {
+                    var data = (List<conexion.Entidades.PeriodosActivos>)Session["periodos"];
+                    cbxPeriodo.DataSource = data;
+                    cbxPeriodo.DataBind();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Only the final balance and month movement columns are painted blue; every other cell
+        /// keeps the grid's default colour.
+        /// </summary>
+        protected void prepararData(object sender, ASPxGridViewTableDataCellEventArgs e)
+        {
+            if (e.DataColumn.FieldName == "cab_saldo_final")
+            {
+                e.Cell.ForeColor = System.Drawing.Color.Blue;
+            }
+            else if (e.DataColumn.FieldName == "cab_movimientos_mes")
+            {
+                e.Cell.ForeColor = System.Drawing.Color.Blue;
+            }
+        }
+
+        /// <summary>
+        /// Stores the open periods in Session["periodos"] so that callbacks can rebind the combo
+        /// without querying again.
+        /// </summary>
+        public void Periodo()
+        {
+            List<conexion.Entidades.PeriodosActivos> datos = logicaDatosARCSA.ConsultarPeriodo();
+            Session["periodos"] = datos;
+            cbxPeriodo.DataSource = datos;
+            cbxPeriodo.DataBind();
+        }
+
+        protected void btnValidarMovimientos(object sender, EventArgs e)
+        {
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+            }
+            else
+            {
+                // The combo value is read as "year-month". For example "2024-03" gives year 2024
+                // and month 3. A value with no '-' fails on partes[1].
+                string valorCombo = cbxPeriodo.Value.ToString();
+                string[] partes = valorCombo.Split('-');
+                string anio = partes[0];
+                string mes = partes[1];
+
+                // Movements come from the same month one year earlier, so "2024-03" asks for month
+                // 3 of 2023.
+                int anioAnterior = Convert.ToInt32(anio) - 1;  
+                int mesInt = Convert.ToInt32(mes);
+                List<conexion.Entidades.MovimientosMesAnteriorModell> dia = logicaDatosARCSA.MovimientosMesAnteriors(mesInt, anioAnterior);
+                // Kept in Session so that Page_Load can rebind this grid on later callbacks.
+                Session["mesAnterior"] = dia;
+                grdMovimientosMesAnterior.DataSource = dia;
+                grdMovimientosMesAnterior.DataBind();
+            }
+        }
+
+        protected void btnVerReporte(object sender, EventArgs e)
+        {
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+            }
+            else
+            {
+                string valorCombo = cbxPeriodo.Value.ToString();
+                string[] partes = valorCombo.Split('-');
+                string anio = partes[0];
+                string mes = partes[1];
+
+                int anioInt = Convert.ToInt32(anio);
+                int mesInt = Convert.ToInt32(mes);
+                // Session["usuariologin"] must be set, or ToString throws before the report is
+                // requested.
+                string usuario = Session["usuariologin"].ToString();
+                List<conexion.Entidades.ReporteCabeceraModel> dia = logicaDatosARCSA.reporteCabeceraModel(mesInt, anioInt, usuario);
+                // Kept under "cabecera", which is the key Page_Load rebinds from on callbacks.
+                Session["cabecera"] = dia;
+                grdReporteCabecera.DataSource = dia;
+                grdReporteCabecera.DataBind();
+            }
+        }
+
+        /*--------------------PopupMessageBox MENSAJE INFORMATIVO --------------------------*/
+
+        private void ShowPopupMessage(string message, string title)
+        {
+            lblMessage.Text = message;
+            PopupMessageBox.HeaderText = title;
+            PopupMessageBox.ShowOnPageLoad = true;
+        }
+        protected void btnOK_cerraralert(object sender, EventArgs e)
+        {
+            //ADVERTENCIA
+            PopupMessageBox.ShowOnPageLoad = false;
+        }
+        private void ShowPopupMessagePregunta(string message, string title)
+        {
+            ASPxLabel1.Text = message;
+            ASPxPopupControl1.HeaderText = title;
+            ASPxPopupControl1.ShowOnPageLoad = true;
+        }
+
+        /// <summary>
+        /// Runs after the user confirms the generate question. Year and month come from Session, as
+        /// stored by btnCrearReporte, not from the combo.
+        /// </summary>
+        protected void btnOK_CargarMov(object sender, EventArgs e)
+        {
+            ASPxPopupControl1.ShowOnPageLoad = false;
+            ASPxButton1.Visible = false;
+
+            int anioInt = Convert.ToInt32(Session["anio"]);
+            int mesInt = Convert.ToInt32(Session["mes"]);
+            string usuario = Session["usuariologin"].ToString();
+            List<conexion.Entidades.ReporteCabeceraModel> data = logicaDatosARCSA.reporteCabeceraModel(anioInt, mesInt, usuario);
+            Session["movimientos"] = data;
+            grdReporteCabecera.DataSource = data;
+            grdReporteCabecera.DataBind();
+
+            ShowPopupMessage("Reporte Creado Correctamente", "AVISO");
+        }
+
+        //CERRAR PERIODO
+        private void ShowPopupMessageCerrarPeriodo(string message, string title)
+        {
+            ASPxLabel2.Text = message;
+            ASPxPopupControl2.HeaderText = title;
+            ASPxPopupControl2.ShowOnPageLoad = true;
+        }
+
+        /// <summary>
+        /// Runs after the user confirms closing. The confirmation text tells the user that a closed
+        /// period cannot be reopened.
+        /// </summary>
+        protected void btnOK_CerrarPeriodo(object sender, EventArgs e)
+        {
+            ASPxPopupControl1.ShowOnPageLoad = false;
+            ASPxButton1.Visible = false;
+
+            int anioInt = Convert.ToInt32(Session["anio"]);
+            int mesInt = Convert.ToInt32(Session["mes"]);
+            string usuario = Session["usuariologin"].ToString();
+            bool data = logicaDatosARCSA.UpdateCerrarPeriodo(anioInt, mesInt, usuario);
+            Session["cabecera"] = data;
+            ShowPopupMessage("PERIODO CERRADO CORRECTAMENTE", "AVISO");
+        }
+
+        /// <summary>
+        /// Only stores the period in Session and asks for confirmation. The report itself is
+        /// requested in btnOK_CargarMov.
+        /// </summary>
+        protected void btnCrearReporte(object sender, EventArgs e)
+        {
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+            }
+            else
+            {
+                string values = cbxPeriodo.Value.ToString();
+                string valorCombo = cbxPeriodo.Value.ToString();
+                string[] partes = valorCombo.Split('-');
+                string anio = partes[0];
+                string mes = partes[1];
+
+                int anioInt = Convert.ToInt32(anio);
+                int mesInt = Convert.ToInt32(mes);
+
+                int anios = anioInt;
+                int mess = mesInt;
+
+                Session["anio"] = mess;
+                Session["mes"] = anios;
+
+                ShowPopupMessagePregunta("Esta seguro que quiere Generar el Reporte de Cabecera de: " + values, "Aviso");
+            }
+        }
+
+        /// <summary>
+        /// Only stores the period in Session and asks for confirmation. The close itself happens in
+        /// btnOK_CerrarPeriodo.
+        /// </summary>
+        protected void btnCerrarPeriodo(object sender, EventArgs e)
+        {
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
+            }
+            else
+            {
+                string valorCombo = cbxPeriodo.Value.ToString();
+                string[] partes = valorCombo.Split('-');
+                string anio = partes[0];
+                string mes = partes[1];
+
+                int anioInt = Convert.ToInt32(anio);
+                int mesInt = Convert.ToInt32(mes);
+
+                int anios = anioInt;
+
+                Session["anio"] = mesInt;
+                Session["mes"] = anios;
+
+                ShowPopupMessageCerrarPeriodo("Esta seguro que quiere cerrar el periodo? No podra volver Abrir el Periodo Nuevamente", "ADVERTENCIA");
+            }
+          
+        }
+
+
+        protected void ddlEditMode_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // The mode is always PopupEditForm, whatever item was picked. Because it is never
+            // Batch, the command column is always shown.
+            GridViewEditingMode selectedMode = (GridViewEditingMode)Enum.Parse(typeof(GridViewEditingMode), "PopupEditForm");
+
+            grdReporteCabecera.SettingsEditing.Mode = selectedMode;
+            ((grdReporteCabecera.Columns[0] as GridViewCommandColumn)).Visible = !Equals(selectedMode, GridViewEditingMode.Batch);
+        }
+    }
+}

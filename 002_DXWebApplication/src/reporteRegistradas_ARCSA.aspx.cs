@@ -1,0 +1,198 @@
+using DevExpress.Web;
+using logicaDatos;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Windows;
+
+namespace DXWebApplication
+{
+    public partial class Formulario_web12 : System.Web.UI.Page
+    {
+
+        logicaNegocioARCSA logicaDatosARCSA = new logicaNegocioARCSA();
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            // On a full load the closed periods are queried. Callbacks rebind the files grid and
+            // the combo from Session.
+            if (!IsCallback)
+            {
+                Periodo();
+            }
+            else 
+            {
+                if (Session["archivos"] != null)
+                {
+                    var data = (List< conexion.Entidades.ArchivoArcsaModell>)Session["archivos"];
+                    grdArchivosArcsa.DataSource = data;
+                    grdArchivosArcsa.DataBind();
+                }
+
+                if (Session["periodos"] != null)
+                {
+                    var data =( List< conexion.Entidades.PeriodosActivos>)Session["periodos"];
+                    cbxPeriodo.DataSource =data;
+                    cbxPeriodo.DataBind();
+                }
+            }
+        }
+
+        public void Periodo()
+        {
+            // Only closed periods are offered here, and they are kept in Session for callbacks.
+            List<conexion.Entidades.PeriodosActivos> datos = logicaDatosARCSA.PeriodosCerradosAnio();
+            Session["periodos"] = datos;
+            cbxPeriodo.DataSource = datos;
+            cbxPeriodo.DataBind();
+        }
+
+        protected void btnVerReporte(object sender, EventArgs e)
+        {
+            if(cbxPeriodo.SelectedIndex == -1)
+            {
+                MessageBox.Show("Por favor, Seleccione un Periodo.", "ADVERTENCIA", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            }
+            else
+            {
+                string valorCombo = cbxPeriodo.Value.ToString();
+                string[] partes = valorCombo.Split('-');
+                string anio = partes[0];
+                string mes = partes[1];
+
+                int anioInt = Convert.ToInt32(anio);
+                int mesInt = Convert.ToInt32(mes);
+                // The combo value is split as "year-month". The same value shape applies to both
+                // download handlers.
+                List<conexion.Entidades.ArchivoArcsaModell> dia = logicaDatosARCSA.ArchivosArcsa(mesInt,anioInt);
+                Session["archivos"] = dia;
+                grdArchivosArcsa.DataSource = dia;
+                grdArchivosArcsa.DataBind();
+            }         
+        }
+
+        protected void btnDownloadDet_Click(object sender, EventArgs e)
+        {
+            // There is no check for a selected period here, so cbxPeriodo.Value must not be null.
+            string valorCombo = cbxPeriodo.Value.ToString();
+            string[] partes = valorCombo.Split('-');
+            string anio = partes[0];
+            string mes = partes[1];
+
+            int anioInt = Convert.ToInt32(anio);
+            int mesInt = Convert.ToInt32(mes);
+            List<conexion.Entidades.MetTxtModel> dia = logicaDatosARCSA.Det_MetModels(mesInt, anioInt);
+            Session["archivos"] = dia;
+
+
+            // 1. Obtener la fecha y hora actual
+            DateTime ahora = DateTime.Now;
+            // The file name is stamped to the second. Two downloads within the same second get the
+            // same name and write to the same file.
+            string fechaHora = ahora.ToString("yyyyMMdd_HHmmss");
+            // 2. Crear el nombre del archivo dinámicamente
+            string fileName = "Reporte_" + fechaHora + ".txt";
+            // MapPath places the file under the current page's folder on the server.
+            string filePath = Server.MapPath(fileName);
+
+            // Escribir los datos en el archivo
+            try
+            {
+                using (StreamWriter writer = new StreamWriter(filePath))
+                {
+                    foreach (var cod in dia)
+                    {
+                        // Writes one code per line, and a null code becomes an empty line.
+                        writer.WriteLine((cod.codigo ?? ""));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Write("Error al generar el archivo: " + ex.Message);
+                return;
+            }
+
+            // Servir el archivo para su descarga
+            if (File.Exists(filePath))
+            {
+                Response.Clear();
+                Response.ContentType = "text/plain";
+                Response.AppendHeader("Content-Disposition", "attachment; filename=" + Path.GetFileName(filePath));
+                Response.TransmitFile(filePath);
+                // Response.End ends the request, so the lines after this block run only when the
+                // file is missing.
+                Response.End();
+            }
+            else
+            {
+                Response.Write("El archivo no está disponible.");
+            }
+
+            MessageBox.Show("Archivo Generado con exito", "Aviso", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+        }
+
+        protected void btnDownloadCab_Click(object sender, EventArgs e)
+        {
+            // There is no check for a selected period here, so cbxPeriodo.Value must not be null.
+            string valorCombo = cbxPeriodo.Value.ToString();
+            string[] partes = valorCombo.Split('-');
+            string anio = partes[0];
+            string mes = partes[1];
+
+            int anioInt = Convert.ToInt32(anio);
+            int mesInt = Convert.ToInt32(mes);
+
+            List<conexion.Entidades.MetTxtModel> dia = logicaDatosARCSA.Cab_MetModels(mesInt, anioInt);
+            Session["archivos"] = dia;
+
+            // 1. Obtener la fecha y hora actual
+            DateTime ahora = DateTime.Now;
+            // The file name is stamped to the second. Two downloads within the same second get the
+            // same name and write to the same file.
+            string fechaHora = ahora.ToString("yyyyMMdd_HHmmss");
+            // 2. Crear el nombre del archivo dinámicamente
+            string fileName = "Reporte_" + fechaHora + ".txt";
+            string filePath = Server.MapPath(fileName);
+
+            // Escribir los datos en el archivo
+            try
+            {
+                using (StreamWriter writer = new StreamWriter(filePath))
+                {
+                    foreach (var cod in dia)
+                    {
+                        // Writes one code per line, and a null code becomes an empty line.
+                        writer.WriteLine((cod.codigo??""));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Response.Write("Error al generar el archivo: " + ex.Message);
+                return;
+            }
+
+            // Servir el archivo para su descarga
+            if (File.Exists(filePath))
+            {
+                Response.Clear();
+                Response.ContentType = "text/plain";
+                Response.AppendHeader("Content-Disposition", "attachment; filename=" + Path.GetFileName(filePath));
+                Response.TransmitFile(filePath);
+                // Response.End ends the request, so the lines after this block run only when the
+                // file is missing.
+                Response.End();
+            }
+            else
+            {
+                Response.Write("El archivo no está disponible.");
+            }
+
+            MessageBox.Show("Archivo Generado con exito", "Aviso", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+        }
+        
+    }
+}
