@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using DevExpress.Data;
 using DevExpress.Web;
 using DevExpress.Web.Data;
-using DevExpress.Web.Internal;
-using conexion.Clases;
-using conexion.Plugins;
 using conexion.Entidades;
 using System.Windows.Forms;
 
 using System.ComponentModel.Design;
-using DevExpress.Utils.Design;
-using DevExpress.Dialogs;
 
 
 
@@ -31,7 +25,6 @@ using System.ServiceModel.Channels;
 using System.Web.Services;
 
 using System.Web.Configuration;
-using DevExpress.Web.Rendering;
 using DevExpress.XtraPrinting;
 
 

@@ -1,8 +1,6 @@
 using DevExpress.Web;
 using DevExpress.Web.Data;
-using DevExpress.Web.Internal;
 using DevExpress.XtraPrinting;
-using DXWebApplication.Models;
 using logicaDatos;
 using System;
 using System.Collections.Generic;

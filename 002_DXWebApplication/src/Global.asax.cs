@@ -1,6 +1,5 @@
 using DevExpress.Security.Resources;
 using DevExpress.Web;
-using DevExpress.Web.Internal;
 using System;
 using System.Web;
 using System.Web.SessionState;
