@@ -166,6 +166,7 @@ namespace DXWebApplication
 
             string annio = partes[0];
             string mess = partes[1];
+            Session["anio"] = mess; Session["mes"] = annio;
 
 
             // The detail report is called with the month first and the year second. The detail
@@ -224,8 +225,7 @@ namespace DXWebApplication
             }
 
 
-            // This throws NullReferenceException when the header report has not been run in this
-            // session, because only btnReporteCabecera sets these keys.
+            // These keys hold the period that btnReporteCabecera or btnReporteDetalle last showed.
             string annio = Session["anio"].ToString();
             string mess = Session["mes"].ToString();
 

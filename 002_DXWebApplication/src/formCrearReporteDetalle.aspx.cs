@@ -56,8 +56,8 @@ namespace DXWebApplication
             ASPxPopupControl1.ShowOnPageLoad = true;
         }
         /// <summary>
-        /// Session["anio"] and Session["mes"] must already be set in this session, or ToString
-        /// throws. This page's handlers never write them.
+        /// Session["anio"] and Session["mes"] are the period that btnProcesarReporte stored before
+        /// asking for confirmation.
         /// </summary>
         protected void btnOK_CargarMov(object sender, EventArgs e) {
             ASPxPopupControl1.ShowOnPageLoad = false;
@@ -100,6 +100,7 @@ namespace DXWebApplication
                 string[] IdPeriodo = selectedItemPeriodo.Split('-');
                 String mesid = IdPeriodo[0];
                 String aniioid = IdPeriodo[1];
+                Session["anio"] = aniioid; Session["mes"] = mesid;
                 List<ReporteDetalleModel> movimientos = logicaDatosARCSA.CrearReporteDetalleModel(aniioid,mesid);
                 Session["movimientos"] = movimientos;
                 grdCrearRepDetalle.DataSource = movimientos;
