@@ -1,0 +1,1 @@
+<%@ Application Inherits="DXWebApplication.Global_asax" Language="C#" %>
