@@ -42,23 +42,11 @@ namespace conexion.Entidades
         public string codigo { get; set; }
     }
 
-    public class ReporteCabeceraModel
+    /// <summary>
+    /// The header rows of ReporteCabeceraSQL, which ArchivoArcsaModell already describes.
+    /// </summary>
+    public class ReporteCabeceraModel : ArchivoArcsaModell
     {
-        public string cab_nro_empresa { get; set; }
-        public int cab_codigo_articulo_consep { get; set; }
-        public string cab_descripcion { get; set; }
-        public string cab_anio { get; set; }
-        public string cab_mes { get; set; }
-        public int cab_saldo_inicial { get; set; }
-        public int cab_saldo_final { get; set; }
-        public int cab_diferencia_si_sf { get; set; }
-        public int cab_movimientos_mes { get; set; }
-        public int cab_diferencia { get; set; }
-        public string cab_usuario_carga { get; set; }
-        public string cab_usuario_actualiza { get; set; }
-        public string cab_fecha_carga { get; set; }
-        public string cab_fecha_actualiza { get; set; }
-        public string cab_estado { get; set; }
     }
 
     public class PeriodosActivos
