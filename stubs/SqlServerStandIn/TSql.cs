@@ -92,7 +92,6 @@ class Session
             case SetOnOffStatement or SetCommandStatement or SetTransactionIsolationLevelStatement or PrintStatement: break;
             case BeginEndBlockStatement b: Run(b.StatementList.Statements, v, k); break;
             case IfStatement i: if (Cond(i.Predicate, v)) Stmt(i.ThenStatement, v, k); else if (i.ElseStatement != null) Stmt(i.ElseStatement, v, k); break;
-            case WhileStatement w: while (Cond(w.Predicate, v)) Stmt(w.Statement, v, k); break;
             case TryCatchStatement tc:
                 {
                     string sp = tran > 0 ? "sp" + ++tmp : null; if (sp != null) Exec("savepoint " + sp);
@@ -106,7 +105,6 @@ class Session
                 }
             case ThrowStatement th:
                 throw th.ErrorNumber == null ? Err ?? new SqlError("THROW without an error") : new SqlError(Str(Eval(th.Message, v)), Convert.ToInt32(Eval(th.ErrorNumber, v)));
-            case RaiseErrorStatement re: throw new SqlError(Str(Eval(re.FirstParameter, v)));
             case ReturnStatement: throw new Ret();
             case BeginTransactionStatement: if (tran++ == 0) Exec("begin"); break;
             case CommitTransactionStatement: if (tran > 0 && --tran == 0) Exec("commit"); break;
@@ -119,9 +117,6 @@ class Session
                     Exec("insert into public.standin_proc values ($1, $2, $3) on conflict (sch, name) do update set src = excluded.src", n.DatabaseIdentifier?.Value.ToLowerInvariant() ?? Db, n.BaseIdentifier.Value.ToLowerInvariant(), src);
                     break;
                 }
-            case DropProcedureStatement dp:
-                foreach (var n in dp.Objects) Exec("delete from public.standin_proc where sch = $1 and name = $2", n.DatabaseIdentifier?.Value.ToLowerInvariant() ?? Db, n.BaseIdentifier.Value.ToLowerInvariant());
-                break;
             case ExecuteStatement ex: Exec(ex.ExecuteSpecification, v, k); break;
             case SelectStatement ss when ss.QueryExpression is QuerySpecification q && q.SelectElements.Count > 0 && q.SelectElements[0] is SelectSetVariable:
                 {
@@ -178,7 +173,6 @@ class Session
 
     void Exec(ExecuteSpecification es, Scope v, ISink k)
     {
-        if (es.ExecutableEntity is ExecutableStringList sl) { RunText(string.Concat(sl.Strings.Select(x => Str(Eval(x, v)))), null, k); return; }
         var pr = (ExecutableProcedureReference)es.ExecutableEntity; var n = pr.ProcedureReference.ProcedureReference.Name;
         var args = pr.Parameters.Select(p => (p.Variable?.Name, Eval(p.ParameterValue, v))).ToList();
         if (n.BaseIdentifier.Value.Equals("sp_executesql", OIC)) ExecSql(Str(args[0].Item2), args.Count > 1 ? Str(args[1].Item2) : null, args.Skip(2).ToList(), k);
@@ -326,7 +320,7 @@ class Rw : TSqlFragmentVisitor
     public override void Visit(GlobalVariableExpression g)
     {
         var n = g.Name.ToLowerInvariant();
-        Span(g, n == "@@rowcount" ? Param(n, "integer", (int)S.RowCount) : n == "@@identity" ? "lastval()" : n == "@@error" ? "0" : "null");
+        Span(g, n == "@@rowcount" ? Param(n, "integer", (int)S.RowCount) : "null");
     }
     public override void Visit(FunctionCall f)
     {
@@ -335,14 +329,7 @@ class Rw : TSqlFragmentVisitor
         {
             case "isnull": n = "coalesce"; break;
             case "count": Pre(f.FirstTokenIndex, "("); Post(f.LastTokenIndex, ")::int"); break;
-            case "count_big": n = "count"; break;
-            case "replicate": n = "repeat"; break;
-            case "sysdatetime": n = "getdate"; break;
-            case "newid": n = "gen_random_uuid"; break;
-            case "scope_identity": n = "lastval"; break;
-            case "error_message": Span(f, Param(n, "text", S.Err?.Message)); return;
-            case "error_number": Span(f, Param(n, "integer", S.Err?.No ?? 0)); return;
-            case "dateadd" or "datediff" or "datepart" when f.Parameters[0] is ColumnReferenceExpression or IdentifierLiteral:
+            case "dateadd" when f.Parameters[0] is ColumnReferenceExpression or IdentifierLiteral:
                 var c = f.Parameters[0]; var u = tk[c.FirstTokenIndex].Text.ToLowerInvariant();
                 Span(c, "'" + (u switch { "dd" or "d" => "day", "mm" or "m" => "month", "yy" or "yyyy" => "year", "hh" => "hour", "mi" or "n" => "minute", "ss" or "s" => "second", _ => u }) + "'");
                 break;

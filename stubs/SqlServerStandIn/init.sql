@@ -5,24 +5,14 @@ update pg_cast set castcontext = 'a' where castsource = 'int4'::regtype and cast
 create function public.getdate() returns timestamp language sql volatile as $$select date_trunc('milliseconds', clock_timestamp()::timestamp)$$;
 create function public.year(timestamp) returns int language sql immutable as $$select extract(year from $1)::int$$;
 create function public.month(timestamp) returns int language sql immutable as $$select extract(month from $1)::int$$;
-create function public.day(timestamp) returns int language sql immutable as $$select extract(day from $1)::int$$;
 create function public.len(text) returns int language sql immutable as $$select length(rtrim($1))$$;
 create function public.datefromparts(int, int, int) returns date language sql immutable as $$select make_date($1, $2, $3)$$;
-create function public.charindex(text, text) returns int language sql immutable as $$select strpos($2, $1)$$;
 create function public.dateadd(text, int, timestamp) returns timestamp language sql immutable as $$select $3 + ($2 || ' ' || $1)::interval$$;
-create function public.datepart(text, timestamp) returns int language sql immutable as $$select date_part($1, $2)::int$$;
-create function public.datediff(text, timestamp, timestamp) returns int language sql immutable as $$select case $1
-  when 'year' then date_part('year', $3) - date_part('year', $2)
-  when 'month' then (date_part('year', $3) - date_part('year', $2)) * 12 + date_part('month', $3) - date_part('month', $2)
-  when 'day' then $3::date - $2::date
-  else floor(extract(epoch from date_trunc($1, $3) - date_trunc($1, $2)) / case $1 when 'hour' then 3600 when 'minute' then 60 else 1 end) end::int$$;
 -- CONVERT(varchar, x, style): dates by style, bit as 1/0, the rest as PostgreSQL prints them
 create function public.tconv(timestamp, int) returns text language sql immutable as $$select to_char($1, case
-  when $2 in (20, 120) then 'YYYY-MM-DD HH24:MI:SS' when $2 in (21, 121) then 'YYYY-MM-DD HH24:MI:SS.MS' when $2 = 23 then 'YYYY-MM-DD'
-  when $2 = 126 then 'YYYY-MM-DD"T"HH24:MI:SS.MS' when $2 = 103 then 'DD/MM/YYYY' when $2 = 101 then 'MM/DD/YYYY' when $2 = 112 then 'YYYYMMDD'
-  when $2 in (8, 108) then 'HH24:MI:SS' else 'Mon DD YYYY FMHH12:MIAM' end)$$;
+  when $2 in (20, 120) then 'YYYY-MM-DD HH24:MI:SS' else 'Mon DD YYYY FMHH12:MIAM' end)$$;
 create function public.tconv(date, int) returns text language sql immutable as $$select case when $2 in (0, 100) then to_char($1, 'Mon DD YYYY')
-  when $2 in (20, 120, 21, 121, 126) then to_char($1, 'YYYY-MM-DD') else public.tconv($1::timestamp, $2) end$$;
+  when $2 in (20, 120) then to_char($1, 'YYYY-MM-DD') else public.tconv($1::timestamp, $2) end$$;
 create function public.tconv(boolean, int) returns text language sql immutable as $$select case when $1 then '1' else '0' end$$;
 create function public.tconv(text, int) returns text language sql immutable as $$select $1$$;
 create function public.tconv(anyelement, int) returns text language sql immutable as $$select $1::text$$;
@@ -53,6 +43,3 @@ do $$ declare s text; d text; begin
   foreach s in array array['text', 'citext'] loop foreach d in array array['date', 'timestamp', 'int4', 'int8', 'int2', 'numeric', 'bool', 'float8'] loop
     begin execute format('create cast (%s as %s) with inout as assignment', s, d); exception when duplicate_object then null; end;
   end loop; end loop; end $$;
-create function public.object_id(text, text default null) returns int language sql stable as
-  $$select to_regclass(quote_ident(lower(regexp_replace(replace(replace($1, '[', ''), ']', ''), '^.*\.', ''))))::oid::int$$;
-create function public.iif(boolean, anycompatible, anycompatible) returns anycompatible language sql immutable as $$select case when $1 then $2 else $3 end$$;
