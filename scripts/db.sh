@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")/.."; ROOT=$PWD; RUN=$ROOT/.run; PGB=/usr/lib/postgresql/15/bin
 export CONSEP_PG_PORT=${CONSEP_PG_PORT:-55432} CONSEP_TDS_PORT=${CONSEP_TDS_PORT:-14330} CONSEP_PG_DB=${CONSEP_PG_DB:-consep}
-SI=$ROOT/stubs/SqlServerStandIn; DLL=$SI/bin/Release/net10.0/SqlServerStandIn.dll; NEW=
+SI=$ROOT/stubs/SqlServerStandIn; DLL=$SI/bin/Debug/net10.0/SqlServerStandIn.dll; NEW=
 pgu() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
 psq() { "$PGB/psql" -h 127.0.0.1 -p "$CONSEP_PG_PORT" -U postgres -d postgres -tAc "$1"; }
 alive() { [ -f "$RUN/standin.pid" ] && kill -0 "$(cat "$RUN/standin.pid")" 2>/dev/null; }
@@ -18,7 +18,7 @@ start)
     until runuser -u postgres -- test -x "$RUN" || [ "$d" = / ]; do d=$(dirname "$d"); chmod o+x "$d"; done
   fi
   if [ ! -f "$DLL" ] || [ -n "$(find "$SI" -maxdepth 1 \( -name '*.cs' -o -name '*.sql' -o -name '*.csproj' \) -newer "$DLL")" ]; then
-    dotnet build -c Release "$SI/SqlServerStandIn.csproj" -v q -nologo >"$RUN/build.log" 2>&1 || { cat "$RUN/build.log"; exit 1; }
+    dotnet build "$SI/SqlServerStandIn.csproj" -v q -nologo >"$RUN/build.log" 2>&1 || { cat "$RUN/build.log"; exit 1; }
   fi
   [ -f "$RUN/pg/PG_VERSION" ] || pgu "$PGB/initdb" -D "$RUN/pg" -U postgres -A trust -E UTF8 --locale=C.UTF-8 >/dev/null
   pgu "$PGB/pg_ctl" -D "$RUN/pg" status >/dev/null 2>&1 || pgu "$PGB/pg_ctl" -D "$RUN/pg" -l "$RUN/pg.log" -w \
