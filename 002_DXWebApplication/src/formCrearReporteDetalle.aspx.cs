@@ -81,6 +81,7 @@ namespace DXWebApplication
                 string[] IdPeriodo = cbxPeriodo.Value.ToString().Split('-');
                 string mesid = IdPeriodo[0];
                 string aniioid = IdPeriodo[1];
+                Session["anio"] = aniioid; Session["mes"] = mesid;
                 List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(aniioid,mesid);
                 Session["movimientos"] = movimientos;
                 grdCrearRepDetalle.DataSource = movimientos;

@@ -95,10 +95,10 @@ namespace ConsepTests
             var filas = Filas("grdCrearRepDetalle");
             Assert.NotEmpty(filas);
             Assert.All(filas, f => Assert.StartsWith("10234|", f.Last()));
-            html = s.Get(pagina);
+            Abrir(pagina);
             Clic("Ver reporte", Mes1);
             Assert.Equal(filas.Select(f => f.Last()), Filas("grdCrearRepDetalle").Select(f => f.Last()));
-            Assert.True(Renglones(Hoja(Clic("Exportar a Excel", Mes1), "grdCrearRepDetalle.xlsx")) > 1);
+            Assert.Equal(arcsa.consutlarMovimientos(Mes1.Year, Mes1.Month).Count + 1, Renglones(Hoja(Clic("Exportar a Excel", Mes1), "grdCrearRepDetalle.xlsx")));
         }
 
         [Fact]
@@ -154,7 +154,9 @@ namespace ConsepTests
             Assert.Equal(arcsa.Cab_MetModels(Mes1.Year, Mes1.Month).Select(m => m.codigo), Lineas(cab));
             var det = Clic("Descargar detalle TXT", Mes1);
             Assert.Equal(arcsa.Det_MetModels(Mes1.Year, Mes1.Month).Select(m => m.codigo), Lineas(det));
-            Assert.All(Lineas(det), l => Assert.Contains("|", l));
+            var detalle = arcsa.VerReporteDetalle(Mes1.Year.ToString(), Mes1.Month.ToString());
+            var conMovimientos = new HashSet<string>(detalle.Select(r => r.rep_codigo_consep.ToString()));
+            Assert.Equal(detalle.Select(r => r.codigo).OrderBy(l => l), Lineas(det).Where(l => conMovimientos.Contains(l.Split('|')[1])).OrderBy(l => l));
         }
         static string[] Lineas(Answer a) => Encoding.UTF8.GetString(a.Bytes).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
