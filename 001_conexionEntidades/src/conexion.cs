@@ -309,7 +309,7 @@ namespace conexion
             update dbo.GEN_RPT_ReporteDetalle set rep_licencia_consep='X' where rtrim(rep_licencia_consep)='0' and rep_anio=@anio and rep_mes=@mes
             update dbo.GEN_RPT_ReporteDetalle set rep_licencia_consep='X' where rtrim(rep_licencia_consep)= '' and rep_anio=@anio and rep_mes=@mes
             update dbo.GEN_RPT_ReporteDetalle set rep_licencia_consep='X' where rep_licencia_consep is null and rep_anio=@anio and rep_mes=@mes
-            update dbo.GEN_RPT_ReporteDetalle set rep_nombre_razon = replace(rep_nombre_razon,'''','') where rep_nombre_razon like '%.%' and rep_anio=@anio and rep_mes=@mes
+            update dbo.GEN_RPT_ReporteDetalle set rep_nombre_razon = replace(rep_nombre_razon,'''','') where rep_nombre_razon like '%''%' and rep_anio=@anio and rep_mes=@mes
 
             declare @cod_prod INT;
             declare @licencia2 varchar(150);
@@ -319,8 +319,9 @@ namespace conexion
             from Easy.easygestionempresarial.[dbo].[SI_Articulo_Complemento] 
             where arc_codigo  collate Modern_Spanish_CI_AS in(select rep_codigo_producto from GEN_RPT_ReporteDetalle where rep_anio=@anio and rep_mes=@mes and rep_licencia_consep='x');
 
-            update GEN_RPT_ReporteDetalle set rep_licencia_consep = @licencia 
-            where rep_anio=@anio and rep_mes=@mes and rep_codigo_producto=@cod_prod  and rep_licencia_consep = 'x';
+            update GEN_RPT_ReporteDetalle set rep_licencia_consep = a.arc_autorizacion_psico 
+            from Easy.easygestionempresarial.[dbo].[SI_Articulo_Complemento] a, GEN_RPT_ReporteDetalle r
+            where r.rep_anio=@anio and r.rep_mes=@mes and r.rep_codigo_producto=a.arc_codigo collate Modern_Spanish_CI_AS and r.rep_licencia_consep = 'x';
                 select top 3000 rep_codigo,@codigo as rep_codigo_empresa, rep_codigo_consep, "+anio+" as rep_anio,"+mes+@" as rep_mes,row_number() over(PARTITION BY rep_codigo_consep order by rep_codigo_consep)
                     as rep_secuencial, rep_tipo_mov_actualizado as rep_tipo_mov, case when len(rep_serie_factura) > 20 then substring(rep_serie_factura, len(rep_serie_factura)-19,len(rep_serie_factura)) else rep_serie_factura end as rep_serie_factura,
                     case when len(rep_licencia_consep) > 20 then convert(varchar(50),substring(rep_licencia_consep, len(rep_licencia_consep)-22,len(rep_licencia_consep)))else convert(varchar(50), rep_licencia_consep) end as rep_licencia_consep,

@@ -76,6 +76,7 @@ namespace DXWebApplication
                 };
                 if (admininistracion.UpdateInsertTipoMovimiento(model)) {
                     ShowPopupMessage("El movimiento fue agregado correctamente", "Correcto");
+                    cargarInformacion();
                 } else {
                     ShowPopupMessage("Atención hubo problema al agregar al nuevo movimiento", "Error");
                 }

@@ -284,7 +284,8 @@ namespace DXWebApplication
 
 
             string per_estado = "A";
-            // This throws if no user is logged in, before any check is made.
+            // The master page sends a request with no logged-in user back to the login page, so
+            // the user is set here.
             var usuariologeado = Session["usuariologin"].ToString();
 
 

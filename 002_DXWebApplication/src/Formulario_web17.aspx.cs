@@ -104,7 +104,7 @@ namespace DXWebApplication
 
 
             // The row is identified only by the values in NewValues, and no key from e.Keys is
-            // used. The editing user comes from Session and throws if no one is logged in.
+            // used. The editing user comes from Session, which the master page requires.
             ParametrosEmpresaModel pemp = new ParametrosEmpresaModel()
             {
                 emp_ruc = ruc,

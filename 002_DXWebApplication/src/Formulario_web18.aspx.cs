@@ -116,8 +116,7 @@ namespace DXWebApplication
             int annio = Convert.ToInt32(mes);
 
 
-            // The numbers are kept in Session so the Excel export can rebuild the same header
-            // report without reading the combo again.
+            // The numbers are kept in Session beside the cached rows.
             Session["anio"] = annio;
             Session["mes"] = mess;
 
@@ -166,11 +165,10 @@ namespace DXWebApplication
 
             string annio = partes[0];
             string mess = partes[1];
-            Session["anio"] = mess; Session["mes"] = annio;
 
 
-            // The detail report is called with the month first and the year second. The detail
-            // export passes its arguments in the opposite order.
+            // The detail report is called with the second part (the year) first, as the detail
+            // export does.
             List<ReporteDetalleModel> ListDetalleARCSA = logicaDatosARCSA.VerReporteDetalle(mess, annio);
 
             // The detail list is cached so callbacks can rebind it.
@@ -192,11 +190,11 @@ namespace DXWebApplication
 
 
 
-            // The export uses the values saved by btnReporteCabecera, not the current combo. If
-            // the header report was never run, Session is empty and Convert.ToInt32(null) gives 0
-            // for both.
-            int annio = Convert.ToInt32(Session["anio"]);
-            int mess = Convert.ToInt32(Session["mes"]);
+            // The export uses the period chosen in the combo, as btnReporteCabecera reads it: the
+            // first part is the month and the second the year.
+            string[] partes = cbxPeriodo.Value.ToString().Split('-');
+            int annio = Convert.ToInt32(partes[1]);
+            int mess = Convert.ToInt32(partes[0]);
 
             List<ReporteCabeceraModel> listaCabeceraARCSA = logicaDatosARCSA.reporteCabeceraModel(annio, mess, "ureporte");
 
@@ -225,9 +223,10 @@ namespace DXWebApplication
             }
 
 
-            // These keys hold the period that btnReporteCabecera or btnReporteDetalle last showed.
-            string annio = Session["anio"].ToString();
-            string mess = Session["mes"].ToString();
+            // The export uses the period chosen in the combo: the year is the second part.
+            string[] partes = cbxPeriodo.Value.ToString().Split('-');
+            string annio = partes[1];
+            string mess = partes[0];
 
 
 

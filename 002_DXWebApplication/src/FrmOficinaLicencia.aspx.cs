@@ -101,10 +101,10 @@ namespace DXWebApplication
                 var comboBox = grdOficinasLicencias.FindEditRowCellTemplateControl(columnRepresentante, "cbRepresentante") as ASPxComboBox;
                 if (comboBox != null)
                 {
-                    // When no representative is selected, cedula ends up null.
+                    // When no representative is selected, cedula ends up null and the name empty.
                     cedula = comboBox.SelectedItem?.Value?.ToString();
                     nombre = comboBox.SelectedItem?.Text?.ToString();
-                    string entrada = nombre;
+                    string entrada = nombre ?? string.Empty;
                     // The first space-separated word of the display text is dropped. For example
                     // "A B C" is stored as "B C".
                     string[] partes = entrada.Split(' ');

@@ -119,8 +119,8 @@ namespace DXWebApplication
 
                 int anioInt = Convert.ToInt32(anio);
                 int mesInt = Convert.ToInt32(mes);
-                // Session["usuariologin"] must be set, or ToString throws before the report is
-                // requested.
+                // Session["usuariologin"] is set: the master page sends a request without it back
+                // to the login page.
                 string usuario = Session["usuariologin"].ToString();
                 List<conexion.Entidades.ReporteCabeceraModel> dia = logicaDatosARCSA.reporteCabeceraModel(mesInt, anioInt, usuario);
                 // Kept under "cabecera", which is the key Page_Load rebinds from on callbacks.
@@ -163,7 +163,7 @@ namespace DXWebApplication
             int mesInt = Convert.ToInt32(Session["mes"]);
             string usuario = Session["usuariologin"].ToString();
             List<conexion.Entidades.ReporteCabeceraModel> data = logicaDatosARCSA.reporteCabeceraModel(anioInt, mesInt, usuario);
-            Session["movimientos"] = data;
+            Session["cabecera"] = data;
             grdReporteCabecera.DataSource = data;
             grdReporteCabecera.DataBind();
 
@@ -184,15 +184,23 @@ namespace DXWebApplication
         /// </summary>
         protected void btnOK_CerrarPeriodo(object sender, EventArgs e)
         {
-            ASPxPopupControl1.ShowOnPageLoad = false;
-            ASPxButton1.Visible = false;
+            ASPxPopupControl2.ShowOnPageLoad = false;
+            ASPxButton2.Visible = false;
 
             int anioInt = Convert.ToInt32(Session["anio"]);
             int mesInt = Convert.ToInt32(Session["mes"]);
             string usuario = Session["usuariologin"].ToString();
             bool data = logicaDatosARCSA.UpdateCerrarPeriodo(anioInt, mesInt, usuario);
-            Session["cabecera"] = data;
-            ShowPopupMessage("PERIODO CERRADO CORRECTAMENTE", "AVISO");
+            // The result has its own key: "cabecera" keeps the header rows that Page_Load rebinds.
+            Session["cerrado"] = data;
+            if (data)
+            {
+                ShowPopupMessage("PERIODO CERRADO CORRECTAMENTE", "AVISO");
+            }
+            else
+            {
+                ShowPopupMessage("Atención no se pudo cerrar el periodo.", "ERROR");
+            }
         }
 
         /// <summary>

@@ -157,10 +157,10 @@ namespace DXWebApplication
                 ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
                 return;
             } else {
-                // The combo check only proves a period is selected. The query still uses the
-                // period last stored in session, which can differ from the current selection.
-                int año = Convert.ToInt32(Session["anio"]);
-                int mes = Convert.ToInt32(Session["mes"]);
+                // The query uses the period chosen in the combo: the year is the second part.
+                string[] IdPeriodo = cbxPeriodo.Value.ToString().Split('-');
+                int año = Convert.ToInt32(IdPeriodo[1]);
+                int mes = Convert.ToInt32(IdPeriodo[0]);
                 List<MovimientosModel> movimientos = logicaDatosARCSA.consutlarMovimientos(año, mes);
                 grdCargarMov.DataSource = movimientos;
                 grdCargarMov.DataBind();

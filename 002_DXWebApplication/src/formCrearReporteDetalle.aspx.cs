@@ -57,14 +57,14 @@ namespace DXWebApplication
         }
         /// <summary>
         /// Session["anio"] and Session["mes"] are the period that btnProcesarReporte stored before
-        /// asking for confirmation.
+        /// asking for confirmation; the report is built only here, once the user confirms.
         /// </summary>
         protected void btnOK_CargarMov(object sender, EventArgs e) {
             ASPxPopupControl1.ShowOnPageLoad = false;
             ASPxButton1.Visible = false;
             string año = Session["anio"].ToString();
             string mes = Session["mes"].ToString();
-            List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(año, mes);
+            List<ReporteDetalleModel> movimientos = logicaDatosARCSA.CrearReporteDetalleModel(año, mes);
             Session["movimientos"] = movimientos;
             grdCrearRepDetalle.DataSource = movimientos;
             grdCrearRepDetalle.DataBind();
@@ -89,8 +89,8 @@ namespace DXWebApplication
             }
         }
         /// <summary>
-        /// The report is built and bound before the confirmation popup is shown, so cancelling the
-        /// popup does not undo CrearReporteDetalleModel.
+        /// Shows the detail rows saved so far and asks for confirmation; cancelling the popup
+        /// leaves the report as it was.
         /// </summary>
         protected void btnProcesarReporte(object sender, EventArgs e) {
             if (cbxPeriodo.SelectedIndex == -1) {
@@ -102,7 +102,7 @@ namespace DXWebApplication
                 String mesid = IdPeriodo[0];
                 String aniioid = IdPeriodo[1];
                 Session["anio"] = aniioid; Session["mes"] = mesid;
-                List<ReporteDetalleModel> movimientos = logicaDatosARCSA.CrearReporteDetalleModel(aniioid,mesid);
+                List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(aniioid,mesid);
                 Session["movimientos"] = movimientos;
                 grdCrearRepDetalle.DataSource = movimientos;
                 grdCrearRepDetalle.DataBind();
@@ -117,17 +117,18 @@ namespace DXWebApplication
             ((DevExpress.Web.GridViewCommandColumn)grdCrearRepDetalle.Columns[0]).Visible = !object.Equals(editMode, DevExpress.Web.GridViewEditingMode.Batch);
         }
         /// <summary>
-        /// The export rebinds the grid to the session period's movement list, then streams it as
-        /// .xlsx.
+        /// The export rebinds the grid to the detail rows of the period chosen in the combo, then
+        /// streams it as .xlsx.
         /// </summary>
         protected void btnExportar_Click(object sender, EventArgs e) {
             if (cbxPeriodo.SelectedIndex == -1) {
                 ShowPopupMessage("Es obligatorio seleccionar un periodo", "ADVERTENCIA");
                 return;
             } else {
-                int año = Convert.ToInt32(Session["anio"]);
-                int mes = Convert.ToInt32(Session["mes"]);
-                List<MovimientosModel> movimientos = logicaDatosARCSA.consutlarMovimientos(año, mes);
+                string[] IdPeriodo = cbxPeriodo.Value.ToString().Split('-');
+                string año = IdPeriodo[1];
+                string mes = IdPeriodo[0];
+                List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(año, mes);
                 grdCrearRepDetalle.DataSource = movimientos;
                 grdCrearRepDetalle.DataBind();
                 grdCrearRepDetalle.ExportXlsxToResponse(new DevExpress.XtraPrinting.XlsxExportOptions());

@@ -6,7 +6,6 @@ using System.IO;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using System.Windows;
 
 namespace DXWebApplication
 {
@@ -53,7 +52,7 @@ namespace DXWebApplication
         {
             if(cbxPeriodo.SelectedIndex == -1)
             {
-                MessageBox.Show("Por favor, Seleccione un Periodo.", "ADVERTENCIA", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                ShowPopupMessage("Por favor, Seleccione un Periodo.");
             }
             else
             {
@@ -73,9 +72,21 @@ namespace DXWebApplication
             }         
         }
 
+        /// <summary>
+        /// The page has no message popup: the browser shows the message when the page loads.
+        /// </summary>
+        private void ShowPopupMessage(string message)
+        {
+            ClientScript.RegisterStartupScript(GetType(), "aviso", "alert(" + HttpUtility.JavaScriptStringEncode(message, true) + ");", true);
+        }
+
         protected void btnDownloadDet_Click(object sender, EventArgs e)
         {
-            // There is no check for a selected period here, so cbxPeriodo.Value must not be null.
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Por favor, Seleccione un Periodo.");
+                return;
+            }
             string valorCombo = cbxPeriodo.Value.ToString();
             string[] partes = valorCombo.Split('-');
             string anio = partes[0];
@@ -84,18 +95,19 @@ namespace DXWebApplication
             int anioInt = Convert.ToInt32(anio);
             int mesInt = Convert.ToInt32(mes);
             List<conexion.Entidades.MetTxtModel> dia = logicaDatosARCSA.Det_MetModels(mesInt, anioInt);
-            Session["archivos"] = dia;
+            // The export lines have their own key: "archivos" keeps the rows that Page_Load rebinds.
+            Session["lineasTxt"] = dia;
 
 
             // 1. Obtener la fecha y hora actual
             DateTime ahora = DateTime.Now;
-            // The file name is stamped to the second. Two downloads within the same second get the
-            // same name and write to the same file.
+            // The file name is stamped to the second; the file on the server also carries a
+            // unique prefix, so two downloads within the same second write different files.
             string fechaHora = ahora.ToString("yyyyMMdd_HHmmss");
             // 2. Crear el nombre del archivo dinámicamente
             string fileName = "Reporte_" + fechaHora + ".txt";
             // MapPath places the file under the current page's folder on the server.
-            string filePath = Server.MapPath(fileName);
+            string filePath = Server.MapPath(Guid.NewGuid().ToString("N") + "_" + fileName);
 
             // Escribir los datos en el archivo
             try
@@ -120,8 +132,10 @@ namespace DXWebApplication
             {
                 Response.Clear();
                 Response.ContentType = "text/plain";
-                Response.AppendHeader("Content-Disposition", "attachment; filename=" + Path.GetFileName(filePath));
-                Response.TransmitFile(filePath);
+                Response.AppendHeader("Content-Disposition", "attachment; filename=" + fileName);
+                // The file is read into the response and deleted, so no report file stays behind.
+                Response.BinaryWrite(File.ReadAllBytes(filePath));
+                File.Delete(filePath);
                 // Response.End ends the request, so the lines after this block run only when the
                 // file is missing.
                 Response.End();
@@ -131,12 +145,17 @@ namespace DXWebApplication
                 Response.Write("El archivo no está disponible.");
             }
 
-            MessageBox.Show("Archivo Generado con exito", "Aviso", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            // Reached only when the file is missing, since Response.End ends the request.
+            ShowPopupMessage("El archivo no está disponible.");
         }
 
         protected void btnDownloadCab_Click(object sender, EventArgs e)
         {
-            // There is no check for a selected period here, so cbxPeriodo.Value must not be null.
+            if (cbxPeriodo.SelectedIndex == -1)
+            {
+                ShowPopupMessage("Por favor, Seleccione un Periodo.");
+                return;
+            }
             string valorCombo = cbxPeriodo.Value.ToString();
             string[] partes = valorCombo.Split('-');
             string anio = partes[0];
@@ -146,16 +165,16 @@ namespace DXWebApplication
             int mesInt = Convert.ToInt32(mes);
 
             List<conexion.Entidades.MetTxtModel> dia = logicaDatosARCSA.Cab_MetModels(mesInt, anioInt);
-            Session["archivos"] = dia;
+            Session["lineasTxt"] = dia;
 
             // 1. Obtener la fecha y hora actual
             DateTime ahora = DateTime.Now;
-            // The file name is stamped to the second. Two downloads within the same second get the
-            // same name and write to the same file.
+            // The file name is stamped to the second; the file on the server also carries a
+            // unique prefix, so two downloads within the same second write different files.
             string fechaHora = ahora.ToString("yyyyMMdd_HHmmss");
             // 2. Crear el nombre del archivo dinámicamente
             string fileName = "Reporte_" + fechaHora + ".txt";
-            string filePath = Server.MapPath(fileName);
+            string filePath = Server.MapPath(Guid.NewGuid().ToString("N") + "_" + fileName);
 
             // Escribir los datos en el archivo
             try
@@ -180,8 +199,10 @@ namespace DXWebApplication
             {
                 Response.Clear();
                 Response.ContentType = "text/plain";
-                Response.AppendHeader("Content-Disposition", "attachment; filename=" + Path.GetFileName(filePath));
-                Response.TransmitFile(filePath);
+                Response.AppendHeader("Content-Disposition", "attachment; filename=" + fileName);
+                // The file is read into the response and deleted, so no report file stays behind.
+                Response.BinaryWrite(File.ReadAllBytes(filePath));
+                File.Delete(filePath);
                 // Response.End ends the request, so the lines after this block run only when the
                 // file is missing.
                 Response.End();
@@ -191,7 +212,8 @@ namespace DXWebApplication
                 Response.Write("El archivo no está disponible.");
             }
 
-            MessageBox.Show("Archivo Generado con exito", "Aviso", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            // Reached only when the file is missing, since Response.End ends the request.
+            ShowPopupMessage("El archivo no está disponible.");
         }
         
     }

@@ -35,7 +35,7 @@ namespace logicaDatos
                     return con.Query<OficinasLicenciasModel>(sql).ToList();
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) { Console.WriteLine("Error in Licencias: " + ex.Message); }
             return null;
         }
 
@@ -165,9 +165,9 @@ namespace logicaDatos
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Console.WriteLine("Error in UpdateInsertProductos: " + ex.Message);
                 return false;
             }
         }
@@ -288,8 +288,7 @@ namespace logicaDatos
 
         /// <summary>
         /// Returns false when no row has this ofi_codigo. The row count decides the result and
-        /// exceptions propagate to the caller. AddWithValue with a null property value throws at
-        /// execution unless the model value is already DBNull.
+        /// exceptions propagate to the caller. A null property value is saved as NULL.
         /// </summary>
         public bool UpdateOficinaLicencia(OficinasLicenciasModel oficina)
         {
@@ -306,12 +305,12 @@ namespace logicaDatos
                          WHERE ofi_codigo = @ofi_codigo", con))
             {
                 cmd.Parameters.AddWithValue("@ofi_codigo", oficina.ofi_codigo);
-                cmd.Parameters.AddWithValue("@ofi_licencia", oficina.ofi_licencia);
-                cmd.Parameters.AddWithValue("@ofi_fecha_emision_licencia", oficina.ofi_fecha_emision_licencia);
-                cmd.Parameters.AddWithValue("@ofi_fecha_vigencia_licencia", oficina.ofi_fecha_vigencia_licencia);
-                cmd.Parameters.AddWithValue("@ofi_usuario_actualizacion", oficina.ofi_usuario_actualizacion);
-                cmd.Parameters.AddWithValue("@ofi_cedula_representante", oficina.ofi_cedula_representante);
-                cmd.Parameters.AddWithValue("@ofi_nombres_representante", oficina.ofi_nombres_representante);
+                cmd.Parameters.AddWithValue("@ofi_licencia", (object)oficina.ofi_licencia ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@ofi_fecha_emision_licencia", (object)oficina.ofi_fecha_emision_licencia ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@ofi_fecha_vigencia_licencia", (object)oficina.ofi_fecha_vigencia_licencia ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@ofi_usuario_actualizacion", (object)oficina.ofi_usuario_actualizacion ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@ofi_cedula_representante", (object)oficina.ofi_cedula_representante ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@ofi_nombres_representante", (object)oficina.ofi_nombres_representante ?? DBNull.Value);
                 con.Open();
                 return cmd.ExecuteNonQuery() > 0;
             }
@@ -341,9 +340,9 @@ namespace logicaDatos
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Console.WriteLine("Error in UpdateInsertTipoMovimiento: " + ex.Message);
                 return false;
             }
         }
@@ -366,7 +365,7 @@ namespace logicaDatos
 
         /// <summary>
         /// The company row is identified by emp_ruc. The result is true only if at least one row
-        /// was updated.
+        /// was updated. A null property value is saved as NULL.
         /// </summary>
         public bool UpdateEmpresa(ParametrosEmpresaModel oficina)
         {
@@ -382,11 +381,11 @@ namespace logicaDatos
                          WHERE emp_ruc = @emp_ruc", con))
             {
                 cmd.Parameters.AddWithValue("@emp_ruc", oficina.emp_ruc);
-                cmd.Parameters.AddWithValue("@emp_codigo_empresa_consep", oficina.emp_codigo_empresa_consep);
-                cmd.Parameters.AddWithValue("@emp_licencia_consep", oficina.emp_licencia_consep);
-                cmd.Parameters.AddWithValue("@emp_razon_social", oficina.emp_razon_social);
-                cmd.Parameters.AddWithValue("@emp_codigo_sin_movimiento", oficina.emp_codigo_sin_movimiento);
-                cmd.Parameters.AddWithValue("@emp_usuario_actualiza", oficina.emp_usuario_actualiza);
+                cmd.Parameters.AddWithValue("@emp_codigo_empresa_consep", (object)oficina.emp_codigo_empresa_consep ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_licencia_consep", (object)oficina.emp_licencia_consep ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_razon_social", (object)oficina.emp_razon_social ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_codigo_sin_movimiento", (object)oficina.emp_codigo_sin_movimiento ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_usuario_actualiza", (object)oficina.emp_usuario_actualiza ?? DBNull.Value);
                 con.Open();
                 return cmd.ExecuteNonQuery() > 0;
             }
@@ -415,9 +414,9 @@ namespace logicaDatos
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Console.WriteLine("Error in UpdateInsertPeriodo: " + ex.Message);
                 return false;
             }
         }

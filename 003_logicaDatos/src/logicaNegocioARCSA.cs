@@ -218,12 +218,14 @@ namespace logicaDatos
 
                     // anio and mes are ints, so concatenating them yields only digits. user stays
                     // a parameter because it is free text.
-                    string cadena = " update GEN_RPT_MovimientosFull set estado = 'C' where year(fecha_mov)="+ anio +" and month(fecha_mov)="+ mes +";" +
+                    string cadena = "begin transaction; begin try" +
+                        " update GEN_RPT_MovimientosFull set estado = 'C' where year(fecha_mov)="+ anio +" and month(fecha_mov)="+ mes +";" +
                         "update GEN_RPT_ReporteDetalle set rep_estado = 'C' where rep_anio = "+anio+" and rep_mes = "+mes +";" +
                         "update GEN_RPT_ReporteCabecera set cab_estado = 'C' where cab_anio = "+ anio +" and cab_mes = "+mes+ ";" +
-                        "update CONSEP_Periodo set per_estado = 'C',per_usuario_cierre=@user,per_fecha_cierre=GETDATE()  where per_anio = "+anio+" and per_mes ="+mes+";";
-                    // All four updates go in one batch with no transaction, so a failure partway
-                    // leaves earlier tables closed and later ones open.
+                        "update CONSEP_Periodo set per_estado = 'C',per_usuario_cierre=@user,per_fecha_cierre=GETDATE()  where per_anio = "+anio+" and per_mes ="+mes+";" +
+                        "commit transaction; end try begin catch rollback transaction; throw; end catch;";
+                    // All four updates run in one transaction, so a failure partway rolls back the
+                    // tables already closed and the month stays open everywhere.
                     connection.Query(cadena, new { user = user });
                     return true;
                 }

@@ -192,7 +192,8 @@ class Session
         {
             var d = (DeclareVariableStatement)Parse("declare " + Regex.Replace(decl, @"\s+out(put)?\b", "", RegexOptions.IgnoreCase)).Batches[0].Statements[0];
             int i = 0;
-            foreach (var e in d.Declarations) { var t = TypeOf(e.DataType, 1); sc[e.VariableName.Value] = new Var { T = t, V = Conv(Arg(args, e.VariableName.Value, i++, () => null), t) }; }
+            foreach (var e in d.Declarations) { var t = TypeOf(e.DataType, 1); sc[e.VariableName.Value] = new Var { T = t, V = Conv(Arg(args, e.VariableName.Value, i++,
+                () => throw new SqlError($"The parameterized query '({decl})' expects the parameter '{e.VariableName.Value}', which was not supplied.", 8178)), t) }; }
         }
         try { RunText(sql, sc, k); } finally { Drop(sc); }
     }

@@ -112,7 +112,8 @@ class Tds : ISink
         int nl = r.ReadUInt16(); string name = nl == 0xFFFF ? (r.ReadUInt16() == 10 ? "sp_executesql" : "?") : Encoding.Unicode.GetString(r.ReadBytes(nl * 2));
         r.ReadUInt16();
         var ps = new List<(string, object)>();
-        while (r.BaseStream.Position < d.Length && d[r.BaseStream.Position] is not (0xFF or 0x80)) ps.Add(Param(r));
+        // a parameter sent with the default flag (SqlClient does so for a null Value) is not supplied
+        while (r.BaseStream.Position < d.Length && d[r.BaseStream.Position] is not (0xFF or 0x80)) { var (n, v, dflt) = Param(r); if (!dflt) ps.Add((n, v)); }
         Run(() =>
         {
             if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase)) S.ExecSql((string)ps[0].Item2, ps.Count > 1 ? (string)ps[1].Item2 : null, ps.Skip(2).ToList(), this);
@@ -130,9 +131,9 @@ class Tds : ISink
         if (r.ReadUInt64() == ulong.MaxValue) return null;
         var m = new MemoryStream(); for (uint n; (n = r.ReadUInt32()) != 0;) m.Write(r.ReadBytes((int)n)); return m.ToArray();
     }
-    static (string, object) Param(BinaryReader r)
+    static (string, object, bool) Param(BinaryReader r)
     {
-        string name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2)); r.ReadByte(); byte t = r.ReadByte(); int len;
+        string name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2)); byte st = r.ReadByte(), t = r.ReadByte(); int len;
         object v;
         switch (t)
         {
@@ -185,7 +186,7 @@ class Tds : ISink
                 }
             default: throw new SqlError($"Parameter {name}: TDS type 0x{t:X2} is not supported.");
         }
-        return (name, v);
+        return (name, v, (st & 2) != 0);
     }
 
     public void Rows(Result r)

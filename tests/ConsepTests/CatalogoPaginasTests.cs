@@ -154,6 +154,11 @@ namespace ConsepTests
                 "grdOficinasLicencias_e7", "2024-02-01", "grdOficinasLicencias_e8", "2026-02-01", "cbRepresentante", "1791234567")).Html;
             Assert.Equal("La oficina fue actualizada correctamente.", Aviso(html));
             Assert.Matches("<td>106</td>[^\n]*<td>LIC-2024-0106</td>[^\n]*<td>1791234567</td><td>Farmacia La Dolorosa</td><td>jperez</td>", html);
+            // With no representative chosen, the office is saved with none.
+            html = s.PostBack(s.PostBack(html, OF, "grdOficinasLicencias", "E:106").Html, OF, "grdOficinasLicencias", "U", F("grdOficinasLicencias_e7", "2024-02-01",
+                "grdOficinasLicencias_e8", "2026-02-01", "cbRepresentante", "")).Html;
+            Assert.Equal("La oficina fue actualizada correctamente.", Aviso(html));
+            Assert.Matches("<td>106</td>[^\n]*<td>LIC-2024-0106</td>[^\n]*<td></td><td></td><td>jperez</td>", html);
             string hoja = Hoja(s.PostBack(html, OF, Boton(html, "Exportar a Excel")));
             Assert.Contains("Es Franquicia", hoja);
             Assert.Contains("Fecha de actualizaci", hoja);

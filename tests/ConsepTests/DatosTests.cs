@@ -90,8 +90,9 @@ namespace ConsepTests
             arcsa.CargarMovimientos(Mes1.Year, Mes1.Month, 3000);
             var creado = arcsa.CrearReporteDetalleModel(A1, M1);
             Assert.Equal(4, creado.Count); // DIAZEPAM is inactive in the catalogue, PARACETAMOL is no psychotropic
-            Assert.Contains(creado, r => r.rep_nombre_razon == "Jose Pena Ibanez Cia Ltda" && r.rep_tipo_mov == "2" && r.rep_egreso == 2);
-            Assert.Contains(creado, r => r.rep_nombre_razon == "Clinica Santa Monica Maria Ortiz" && r.rep_codigo_consep == 502);
+            // Licences '0' and '' take the authorization of each product in the ERP.
+            Assert.Contains(creado, r => r.rep_nombre_razon == "Jose Pena Ibanez Cia Ltda" && r.rep_tipo_mov == "2" && r.rep_egreso == 2 && r.rep_licencia_consep == "AUT-PSI-1001");
+            Assert.Contains(creado, r => r.rep_nombre_razon == "Clinica Santa Monica Maria Ortiz" && r.rep_codigo_consep == 502 && r.rep_licencia_consep == "AUT-PSI-1002");
             Assert.DoesNotContain(creado, r => r.rep_licencia_consep.Trim() == "" || r.rep_licencia_consep == "0");
             Assert.All(creado, r => Assert.StartsWith($"10234|{r.rep_codigo_consep}|{A1}|{M1}|", r.codigo));
             var visto = arcsa.VerReporteDetalle(A1, M1);
@@ -185,12 +186,16 @@ namespace ConsepTests
             var leida = Assert.Single(admin.Licencias());
             Assert.Equal("LIC-NUEVA|mlopez|MUÑOZ VEGA ANA MARÍA", leida.ofi_licencia + "|" + leida.ofi_usuario_actualizacion + "|" + leida.ofi_nombres_representante);
             Assert.Equal(new DateTime(2027, 2, 1), leida.ofi_fecha_vigencia_licencia);
+            Assert.True(admin.UpdateOficinaLicencia(new OficinasLicenciasModel { ofi_codigo = "106", ofi_licencia = "LIC-NUEVA", ofi_usuario_actualizacion = "mlopez" }));
+            Assert.Null(admin.Licencias().Single().ofi_nombres_representante);
             o.ofi_codigo = "999";
             Assert.False(admin.UpdateOficinaLicencia(o));
             var e = admin.Lisempresa().Single();
             e.emp_licencia_consep = "ARCSA-LIC-0999"; e.emp_usuario_actualiza = "mlopez";
             Assert.True(admin.UpdateEmpresa(e));
             Assert.Equal("ARCSA-LIC-0999", admin.Lisempresa().Single().emp_licencia_consep);
+            e.emp_codigo_sin_movimiento = null;
+            Assert.True(admin.UpdateEmpresa(e));
             e.emp_ruc = "0000000000000";
             Assert.False(admin.UpdateEmpresa(e));
         }

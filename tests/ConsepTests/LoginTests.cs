@@ -27,11 +27,12 @@ namespace ConsepTests
             Answer r = site.Login("jperez", "ClaveMala");
             Assert.Contains("Login.aspx", r.Url);
             Assert.Contains("Usuario o clave incorrectos", r.Html);
-            // A page that saves with Session["usuariologin"] fails when nobody is logged in.
-            string html = site.Get("FrmOficinaLicencia.aspx");
-            Answer p = site.PostBack(html, "FrmOficinaLicencia.aspx", Site.ButtonTarget(html, "Actualizar oficinas"));
-            Assert.Equal(System.Net.HttpStatusCode.InternalServerError, p.Status);
-            Assert.Contains("NullReferenceException", p.Html);
+            // With nobody logged in (or the session expired), a page and its postback lead back to the login page.
+            Assert.Contains("Login.aspx", site.GetAnswer("Formulario_web16.aspx").Url);
+            string html = new Site().Login("jperez", "Clave123").Html;
+            Answer p = site.PostBack(html, "Formulario_web16.aspx", "ASPxButton1");
+            Assert.Equal(System.Net.HttpStatusCode.OK, p.Status);
+            Assert.Contains("Login.aspx", p.Url);
         }
 
         [Fact]

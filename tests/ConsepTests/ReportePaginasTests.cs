@@ -81,6 +81,8 @@ namespace ConsepTests
             Assert.Equal("Actualizado correctamente.", Aviso);
             Assert.Equal(fecha + " 00:00:00", Filas("grdCargarMov").Single(f => f[1] == codigo)[8]);
             Assert.Contains(fecha, Hoja(Clic("Exportar a Excel", Mes1), "grdCargarMov.xlsx"));
+            Abrir(pagina);
+            Assert.Contains(fecha, Hoja(Clic("Exportar a Excel", Mes1), "grdCargarMov.xlsx"));
         }
 
         [Fact]
@@ -90,6 +92,7 @@ namespace ConsepTests
             Abrir("formCrearReporteDetalle.aspx");
             Clic("Procesar reporte", Mes1);
             Assert.Equal("ASPxPopupControl1", Popups);
+            Assert.Empty(arcsa.VerReporteDetalle(Mes1.Year.ToString(), Mes1.Month.ToString()));
             Clic("ASPxButton1", Mes1);
             Assert.Equal("Reporte Generado Correctamente", Aviso);
             var filas = Filas("grdCrearRepDetalle");
@@ -98,7 +101,8 @@ namespace ConsepTests
             Abrir(pagina);
             Clic("Ver reporte", Mes1);
             Assert.Equal(filas.Select(f => f.Last()), Filas("grdCrearRepDetalle").Select(f => f.Last()));
-            Assert.Equal(arcsa.consutlarMovimientos(Mes1.Year, Mes1.Month).Count + 1, Renglones(Hoja(Clic("Exportar a Excel", Mes1), "grdCrearRepDetalle.xlsx")));
+            Abrir(pagina);
+            Assert.Equal(filas.Count + 1, Renglones(Hoja(Clic("Exportar a Excel", Mes1), "grdCrearRepDetalle.xlsx")));
         }
 
         [Fact]
@@ -133,13 +137,17 @@ namespace ConsepTests
         {
             Cerrado();
             Abrir("Formulario_web18.aspx");
-            Clic("Ver detalle", Mes1);
-            int n = Filas("grdCrearRepDetalle").Count;
-            Assert.True(n > 0);
+            int n = arcsa.VerReporteDetalle(Mes1.Year.ToString(), Mes1.Month.ToString()).Count;
             Assert.Equal(n + 1, Renglones(Hoja(Clic("Exportar detalle", Mes1), "grdCrearRepDetalle.xlsx")));
+            Clic("Ver detalle", Mes1);
+            Assert.Equal(n, Filas("grdCrearRepDetalle").Count);
             Clic("Ver cabecera", Mes1);
             Assert.Equal(3, Filas("grdReporteCabecera").Count);
-            Assert.Equal(4, Renglones(Hoja(Clic("Exportar cabecera", Mes1), "grdReporteCabecera.xlsx")));
+            Assert.Contains(">139<", Hoja(Clic("Exportar cabecera", Mes1), "grdReporteCabecera.xlsx"));
+            // The month before (closed in the sample data) ends 501 at 40, not 139.
+            string anterior = Hoja(Clic("Exportar cabecera", Mes1.AddMonths(-1)), "grdReporteCabecera.xlsx");
+            Assert.Equal(4, Renglones(anterior));
+            Assert.DoesNotContain(">139<", anterior);
         }
 
         [Fact]
@@ -181,8 +189,14 @@ namespace ConsepTests
         public void ArchivosSinPeriodoNoMuestraFilas()
         {
             Abrir("reporteRegistradas_ARCSA.aspx");
-            Assert.Equal(HttpStatusCode.OK, Clic("Ver reporte", null).Status);
-            Assert.Empty(Filas("grdArchivosArcsa"));
+            string inicio = html;
+            foreach (string b in new[] { "Ver reporte", "Descargar cabecera TXT", "Descargar detalle TXT" })
+            {
+                html = inicio;
+                Assert.Equal(HttpStatusCode.OK, Clic(b, null).Status);
+                Assert.Contains("alert(\"Por favor, Seleccione un Periodo.\")", html);
+                Assert.Empty(Filas("grdArchivosArcsa"));
+            }
         }
     }
 }
