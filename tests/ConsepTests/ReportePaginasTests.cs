@@ -143,7 +143,9 @@ namespace ConsepTests
             Assert.Equal(n, Filas("grdCrearRepDetalle").Count);
             Clic("Ver cabecera", Mes1);
             Assert.Equal(3, Filas("grdReporteCabecera").Count);
-            Assert.Contains(">139<", Hoja(Clic("Exportar cabecera", Mes1), "grdReporteCabecera.xlsx"));
+            string hoja = Hoja(Clic("Exportar cabecera", Mes1), "grdReporteCabecera.xlsx");
+            Assert.Equal(4, Renglones(hoja));
+            Assert.Contains(">139<", hoja);
             // The month before (closed in the sample data) ends 501 at 40, not 139.
             string anterior = Hoja(Clic("Exportar cabecera", Mes1.AddMonths(-1)), "grdReporteCabecera.xlsx");
             Assert.Equal(4, Renglones(anterior));
