@@ -6,7 +6,7 @@ build() { dotnet build ReporteConsep.sln -nologo -v q; }
 case "$1" in
 build) build ;;
 start)
-  [ -f 002_DXWebApplication/src/bin/DXWebApplication.dll ] || build
+  [ -f DXWebApplication/src/bin/DXWebApplication.dll ] || build
   scripts/db.sh start
   scripts/web.sh start ;;
 stop) scripts/web.sh stop; scripts/db.sh stop ;;

@@ -1,6 +1,6 @@
 #!/bin/bash
 # db.sh start|stop: PostgreSQL 15 (own cluster in .run/pg, user postgres) and the SQL Server stand-in in front of it.
-# A new database gets 003_logicaDatos/sql/ReporteConsep.sql, then stubs/data/*.sql, loaded through the stand-in.
+# A new database gets logicaDatos/sql/ReporteConsep.sql, then stubs/data/*.sql, loaded through the stand-in.
 set -e
 cd "$(dirname "$0")/.."; ROOT=$PWD; RUN=$ROOT/.run; PGB=/usr/lib/postgresql/15/bin
 export CONSEP_PG_PORT=${CONSEP_PG_PORT:-55432} CONSEP_TDS_PORT=${CONSEP_TDS_PORT:-14330} CONSEP_PG_DB=${CONSEP_PG_DB:-consep}
@@ -29,7 +29,7 @@ start)
     for i in $(seq 150); do port && break; alive || break; sleep 0.2; done
     port || { cat "$RUN/standin.log"; fail "the stand-in did not start"; }
   fi
-  if [ -n "$NEW" ]; then dotnet "$DLL" --load 003_logicaDatos/sql/ReporteConsep.sql $(ls stubs/data/*.sql 2>/dev/null) || fail "loading failed"; fi ;;
+  if [ -n "$NEW" ]; then dotnet "$DLL" --load logicaDatos/sql/ReporteConsep.sql $(ls stubs/data/*.sql 2>/dev/null) || fail "loading failed"; fi ;;
 stop)
   if alive; then kill "$(cat "$RUN/standin.pid")"; fi; rm -f "$RUN/standin.pid"
   if [ -f "$RUN/pg/PG_VERSION" ] && pgu "$PGB/pg_ctl" -D "$RUN/pg" status >/dev/null 2>&1; then pgu "$PGB/pg_ctl" -D "$RUN/pg" -m fast -w stop >/dev/null; fi ;;

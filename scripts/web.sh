@@ -3,7 +3,7 @@
 set -e
 cd "$(dirname "$0")/.."
 HERE=$PWD RUN=$PWD/.run WEB=${CONSEP_WEB_PORT:-8080} FCGI=${CONSEP_FCGI_PORT:-9001} TDS=${CONSEP_TDS_PORT:-14330}
-SITE=$HERE/002_DXWebApplication/src CONF=$SITE/Web.config
+SITE=$HERE/DXWebApplication/src CONF=$SITE/Web.config
 stop() {
   [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2>/dev/null || true
   if [ -f "$RUN/mono.pid" ]; then
