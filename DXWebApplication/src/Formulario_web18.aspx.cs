@@ -103,17 +103,14 @@ namespace DXWebApplication
             }
 
             string valorCbx = cbxPeriodo.Value.ToString();
-            // The combo value is expected in the form "part-part", so partes[1] throws if the
-            // value has no '-'.
+            // The combo value is "month-year", so partes[1] throws if the value has no '-'.
             string[] partes = valorCbx.Split('-');
 
-            string anio = partes[0];
-            string mes = partes[1];
+            string mes = partes[0];
+            string anio = partes[1];
 
-            // The first part of the value is stored as the month and the second as the year. The
-            // names are crossed relative to btnReporteDetalle, which reads partes[0] as the year.
-            int mess = Convert.ToInt32(anio);
-            int annio = Convert.ToInt32(mes);
+            int mess = Convert.ToInt32(mes);
+            int annio = Convert.ToInt32(anio);
 
 
             // The numbers are kept in Session beside the cached rows.
@@ -163,13 +160,12 @@ namespace DXWebApplication
             string valorCbx = cbxPeriodo.Value.ToString();
             string[] partes = valorCbx.Split('-');
 
-            string annio = partes[0];
-            string mess = partes[1];
+            string mess = partes[0];
+            string annio = partes[1];
 
 
-            // The detail report is called with the second part (the year) first, as the detail
-            // export does.
-            List<ReporteDetalleModel> ListDetalleARCSA = logicaDatosARCSA.VerReporteDetalle(mess, annio);
+            // The detail report takes the year first, as the detail export does.
+            List<ReporteDetalleModel> ListDetalleARCSA = logicaDatosARCSA.VerReporteDetalle(annio, mess);
 
             // The detail list is cached so callbacks can rebind it.
             Session["detalle"] = ListDetalleARCSA;

@@ -85,21 +85,21 @@ namespace DXWebApplication
             }
             else
             {
-                // The combo value is read as "year-month". For example "2024-03" gives year 2024
-                // and month 3. A value with no '-' fails on partes[1].
+                // The combo value is read as "month-year". For example "3-2024" gives month 3
+                // and year 2024. A value with no '-' fails on partes[1].
                 string valorCombo = cbxPeriodo.Value.ToString();
                 string[] partes = valorCombo.Split('-');
-                string anio = partes[0];
-                string mes = partes[1];
+                string mes = partes[0];
+                string anio = partes[1];
 
-                // Movements come from the same month one year earlier, so "2024-03" asks for month
-                // 3 of 2023.
-                int anioAnterior = Convert.ToInt32(anio) - 1;  
-                int mesInt = Convert.ToInt32(mes);
-                List<conexion.Entidades.MovimientosMesAnteriorModell> dia = logicaDatosARCSA.MovimientosMesAnteriors(mesInt, anioAnterior);
+                // Movements come from the month before in the same year, so "3-2024" asks for
+                // month 2 of 2024.
+                int mesAnterior = Convert.ToInt32(mes) - 1;
+                int anioInt = Convert.ToInt32(anio);
+                List<conexion.Entidades.MovimientosMesAnteriorModell> datos = logicaDatosARCSA.MovimientosMesAnteriors(anioInt, mesAnterior);
                 // Kept in Session so that Page_Load can rebind this grid on later callbacks.
-                Session["mesAnterior"] = dia;
-                grdMovimientosMesAnterior.DataSource = dia;
+                Session["mesAnterior"] = datos;
+                grdMovimientosMesAnterior.DataSource = datos;
                 grdMovimientosMesAnterior.DataBind();
             }
         }
@@ -114,18 +114,18 @@ namespace DXWebApplication
             {
                 string valorCombo = cbxPeriodo.Value.ToString();
                 string[] partes = valorCombo.Split('-');
-                string anio = partes[0];
-                string mes = partes[1];
+                string mes = partes[0];
+                string anio = partes[1];
 
                 int anioInt = Convert.ToInt32(anio);
                 int mesInt = Convert.ToInt32(mes);
                 // Session["usuariologin"] is set: the master page sends a request without it back
                 // to the login page.
                 string usuario = Session["usuariologin"].ToString();
-                List<conexion.Entidades.ReporteCabeceraModel> dia = logicaDatosARCSA.reporteCabeceraModel(mesInt, anioInt, usuario);
+                List<conexion.Entidades.ReporteCabeceraModel> datos = logicaDatosARCSA.reporteCabeceraModel(anioInt, mesInt, usuario);
                 // Kept under "cabecera", which is the key Page_Load rebinds from on callbacks.
-                Session["cabecera"] = dia;
-                grdReporteCabecera.DataSource = dia;
+                Session["cabecera"] = datos;
+                grdReporteCabecera.DataSource = datos;
                 grdReporteCabecera.DataBind();
             }
         }
@@ -190,10 +190,10 @@ namespace DXWebApplication
             int anioInt = Convert.ToInt32(Session["anio"]);
             int mesInt = Convert.ToInt32(Session["mes"]);
             string usuario = Session["usuariologin"].ToString();
-            bool data = logicaDatosARCSA.UpdateCerrarPeriodo(anioInt, mesInt, usuario);
+            bool cerrado = logicaDatosARCSA.UpdateCerrarPeriodo(anioInt, mesInt, usuario);
             // The result has its own key: "cabecera" keeps the header rows that Page_Load rebinds.
-            Session["cerrado"] = data;
-            if (data)
+            Session["cerrado"] = cerrado;
+            if (cerrado)
             {
                 ShowPopupMessage("PERIODO CERRADO CORRECTAMENTE", "AVISO");
             }
@@ -215,22 +215,18 @@ namespace DXWebApplication
             }
             else
             {
-                string values = cbxPeriodo.Value.ToString();
                 string valorCombo = cbxPeriodo.Value.ToString();
                 string[] partes = valorCombo.Split('-');
-                string anio = partes[0];
-                string mes = partes[1];
+                string mes = partes[0];
+                string anio = partes[1];
 
                 int anioInt = Convert.ToInt32(anio);
                 int mesInt = Convert.ToInt32(mes);
 
-                int anios = anioInt;
-                int mess = mesInt;
+                Session["anio"] = anioInt;
+                Session["mes"] = mesInt;
 
-                Session["anio"] = mess;
-                Session["mes"] = anios;
-
-                ShowPopupMessagePregunta("Esta seguro que quiere Generar el Reporte de Cabecera de: " + values, "Aviso");
+                ShowPopupMessagePregunta("Esta seguro que quiere Generar el Reporte de Cabecera de: " + valorCombo, "Aviso");
             }
         }
 
@@ -248,16 +244,14 @@ namespace DXWebApplication
             {
                 string valorCombo = cbxPeriodo.Value.ToString();
                 string[] partes = valorCombo.Split('-');
-                string anio = partes[0];
-                string mes = partes[1];
+                string mes = partes[0];
+                string anio = partes[1];
 
                 int anioInt = Convert.ToInt32(anio);
                 int mesInt = Convert.ToInt32(mes);
 
-                int anios = anioInt;
-
-                Session["anio"] = mesInt;
-                Session["mes"] = anios;
+                Session["anio"] = anioInt;
+                Session["mes"] = mesInt;
 
                 ShowPopupMessageCerrarPeriodo("Esta seguro que quiere cerrar el periodo? No podra volver Abrir el Periodo Nuevamente", "ADVERTENCIA");
             }

@@ -9,7 +9,7 @@ namespace DXWebApplication
     public partial class Formulario_web1 : System.Web.UI.Page
     {
         /// <summary>
-        /// Period combo values are read as "first-second" strings split on '-'. Every handler that
+        /// Period combo values are read as "month-year" strings split on '-'. Every handler that
         /// splits assumes at least one '-', or IdPeriodo[1] throws.
         /// </summary>
         private logicaNegocioARCSA logicaDatosARCSA = new logicaNegocioARCSA();
@@ -79,21 +79,20 @@ namespace DXWebApplication
         }
 
         /// <summary>
-        /// Only the second segment of the combo value is passed to UpDateFechaMovModel, together
-        /// with the key mov_codigo. DateTime.Parse uses the server culture, so the grid's date text
-        /// must match it.
+        /// Only the year of the combo value is passed to UpDateFechaMovModel, together with the key
+        /// mov_codigo. DateTime.Parse uses the server culture, so the grid's date text must match it.
         /// </summary>
         protected void grdProductos_RowUpdating(object sender, DevExpress.Web.Data.ASPxDataUpdatingEventArgs e)
         {
             
             string[] IdPeriodo = cbxPeriodo.Value.ToString().Split('-');
             String mesid = IdPeriodo[0];
-            String aniioid = IdPeriodo[1];
+            String anioid = IdPeriodo[1];
             Convert.ToInt32(mesid);
-            int mes = Convert.ToInt32(aniioid);
+            int año = Convert.ToInt32(anioid);
             int mov_codigo = int.Parse(e.Keys["mov_codigo"].ToString());
             DateTime fecha_mov = DateTime.Parse(e.NewValues["fecha_mov"].ToString());
-            if (logicaDatosARCSA.UpDateFechaMovModel(fecha_mov, mes, mov_codigo)) {
+            if (logicaDatosARCSA.UpDateFechaMovModel(fecha_mov, año, mov_codigo)) {
                 this.ShowPopupMessage("Actualizado correctamente.", "Informativo");
             } else {
                 this.ShowPopupMessage("No se actualizo.", "Advertencia");
@@ -104,7 +103,7 @@ namespace DXWebApplication
             grdCargarMov.CancelEdit();
             int año1 = Convert.ToInt32(Session["anio"]);
             int mes1 = Convert.ToInt32(Session["mes"]);
-            List<MovimientosModel> movimientos = logicaDatosARCSA.consutlarMovimientos(año1, mes1);
+            List<MovimientosModel> movimientos = logicaDatosARCSA.consultarMovimientos(año1, mes1);
             grdCargarMov.DataSource = movimientos;
             grdCargarMov.DataBind();
         }
@@ -117,16 +116,15 @@ namespace DXWebApplication
             } else {
                 string[] IdPeriodo = cbxPeriodo.Value.ToString().Split('-');
                 String mesid = IdPeriodo[0];
-                String aniioid = IdPeriodo[1];
-                int año = Convert.ToInt32(mesid);
-                int mes = Convert.ToInt32(aniioid);
-                List<MovimientosModel> movimientos = logicaDatosARCSA.consutlarMovimientos(mes, año);
+                String anioid = IdPeriodo[1];
+                int mes = Convert.ToInt32(mesid);
+                int año = Convert.ToInt32(anioid);
+                List<MovimientosModel> movimientos = logicaDatosARCSA.consultarMovimientos(año, mes);
                 Session["movimientos"] = movimientos;
-                // Session["anio"] receives the second segment and Session["mes"] the first. Later
-                // handlers pass Session["anio"] as the first argument, so both keys must be
-                // written in this same order. For example, "3-2024" stores anio=2024 and mes=3.
-                Session["anio"] = mes;
-                Session["mes"] = año;
+                // Later handlers pass Session["anio"] as the first argument. For example, "3-2024"
+                // stores anio=2024 and mes=3.
+                Session["anio"] = año;
+                Session["mes"] = mes;
                 grdCargarMov.DataSource = movimientos;
                 grdCargarMov.DataBind();
             }
@@ -140,15 +138,14 @@ namespace DXWebApplication
                 string selectedItemPeriodo = cbxPeriodo.Value.ToString();
                 string[] IdPeriodo = selectedItemPeriodo.Split('-');
                 String mesid = IdPeriodo[0];
-                String aniioid = IdPeriodo[1];
-                int año = Convert.ToInt32(mesid);
-                int mes = Convert.ToInt32(aniioid);
-                int anioFinal = año;
+                String anioid = IdPeriodo[1];
+                int mes = Convert.ToInt32(mesid);
+                int año = Convert.ToInt32(anioid);
 
                 // Only stores the period and asks for confirmation. The actual load happens in
                 // btnOK_CargarMov.
-                Session["anio"] = mes;
-                Session["mes"] = anioFinal;
+                Session["anio"] = año;
+                Session["mes"] = mes;
                 ShowPopupMessagePregunta("Esta seguro que quiere cargar los movimentos: " + selectedItemPeriodo, "Aviso");
             }
         }
@@ -161,7 +158,7 @@ namespace DXWebApplication
                 string[] IdPeriodo = cbxPeriodo.Value.ToString().Split('-');
                 int año = Convert.ToInt32(IdPeriodo[1]);
                 int mes = Convert.ToInt32(IdPeriodo[0]);
-                List<MovimientosModel> movimientos = logicaDatosARCSA.consutlarMovimientos(año, mes);
+                List<MovimientosModel> movimientos = logicaDatosARCSA.consultarMovimientos(año, mes);
                 grdCargarMov.DataSource = movimientos;
                 grdCargarMov.DataBind();
                 grdCargarMov.ExportXlsxToResponse(new DevExpress.XtraPrinting.XlsxExportOptions());

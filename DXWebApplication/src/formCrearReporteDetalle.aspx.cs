@@ -80,9 +80,9 @@ namespace DXWebApplication
                 // "3-2024" becomes ("2024", "3").
                 string[] IdPeriodo = cbxPeriodo.Value.ToString().Split('-');
                 string mesid = IdPeriodo[0];
-                string aniioid = IdPeriodo[1];
-                Session["anio"] = aniioid; Session["mes"] = mesid;
-                List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(aniioid,mesid);
+                string anioid = IdPeriodo[1];
+                Session["anio"] = anioid; Session["mes"] = mesid;
+                List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(anioid,mesid);
                 Session["movimientos"] = movimientos;
                 grdCrearRepDetalle.DataSource = movimientos;
                 grdCrearRepDetalle.DataBind();
@@ -100,9 +100,9 @@ namespace DXWebApplication
                 string selectedItemPeriodo = cbxPeriodo.Value.ToString();
                 string[] IdPeriodo = selectedItemPeriodo.Split('-');
                 String mesid = IdPeriodo[0];
-                String aniioid = IdPeriodo[1];
-                Session["anio"] = aniioid; Session["mes"] = mesid;
-                List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(aniioid,mesid);
+                String anioid = IdPeriodo[1];
+                Session["anio"] = anioid; Session["mes"] = mesid;
+                List<ReporteDetalleModel> movimientos = logicaDatosARCSA.VerReporteDetalle(anioid,mesid);
                 Session["movimientos"] = movimientos;
                 grdCrearRepDetalle.DataSource = movimientos;
                 grdCrearRepDetalle.DataBind();

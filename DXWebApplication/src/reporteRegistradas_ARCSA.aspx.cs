@@ -58,16 +58,16 @@ namespace DXWebApplication
             {
                 string valorCombo = cbxPeriodo.Value.ToString();
                 string[] partes = valorCombo.Split('-');
-                string anio = partes[0];
-                string mes = partes[1];
+                string mes = partes[0];
+                string anio = partes[1];
 
                 int anioInt = Convert.ToInt32(anio);
                 int mesInt = Convert.ToInt32(mes);
-                // The combo value is split as "year-month". The same value shape applies to both
+                // The combo value is split as "month-year". The same value shape applies to both
                 // download handlers.
-                List<conexion.Entidades.ArchivoArcsaModell> dia = logicaDatosARCSA.ArchivosArcsa(mesInt,anioInt);
-                Session["archivos"] = dia;
-                grdArchivosArcsa.DataSource = dia;
+                List<conexion.Entidades.ArchivoArcsaModell> datos = logicaDatosARCSA.ArchivosArcsa(anioInt,mesInt);
+                Session["archivos"] = datos;
+                grdArchivosArcsa.DataSource = datos;
                 grdArchivosArcsa.DataBind();
             }         
         }
@@ -89,14 +89,14 @@ namespace DXWebApplication
             }
             string valorCombo = cbxPeriodo.Value.ToString();
             string[] partes = valorCombo.Split('-');
-            string anio = partes[0];
-            string mes = partes[1];
+            string mes = partes[0];
+            string anio = partes[1];
 
             int anioInt = Convert.ToInt32(anio);
             int mesInt = Convert.ToInt32(mes);
-            List<conexion.Entidades.MetTxtModel> dia = logicaDatosARCSA.Det_MetModels(mesInt, anioInt);
+            List<conexion.Entidades.MetTxtModel> lineas = logicaDatosARCSA.Det_MetModels(anioInt, mesInt);
             // The export lines have their own key: "archivos" keeps the rows that Page_Load rebinds.
-            Session["lineasTxt"] = dia;
+            Session["lineasTxt"] = lineas;
 
 
             // 1. Obtener la fecha y hora actual
@@ -114,10 +114,10 @@ namespace DXWebApplication
             {
                 using (StreamWriter writer = new StreamWriter(filePath))
                 {
-                    foreach (var cod in dia)
+                    foreach (var cod in lineas)
                     {
                         // Writes one code per line, and a null code becomes an empty line.
-                        writer.WriteLine((cod.codigo ?? ""));
+                        writer.WriteLine(cod.codigo ?? "");
                     }
                 }
             }
@@ -158,14 +158,14 @@ namespace DXWebApplication
             }
             string valorCombo = cbxPeriodo.Value.ToString();
             string[] partes = valorCombo.Split('-');
-            string anio = partes[0];
-            string mes = partes[1];
+            string mes = partes[0];
+            string anio = partes[1];
 
             int anioInt = Convert.ToInt32(anio);
             int mesInt = Convert.ToInt32(mes);
 
-            List<conexion.Entidades.MetTxtModel> dia = logicaDatosARCSA.Cab_MetModels(mesInt, anioInt);
-            Session["lineasTxt"] = dia;
+            List<conexion.Entidades.MetTxtModel> lineas = logicaDatosARCSA.Cab_MetModels(anioInt, mesInt);
+            Session["lineasTxt"] = lineas;
 
             // 1. Obtener la fecha y hora actual
             DateTime ahora = DateTime.Now;
@@ -181,10 +181,10 @@ namespace DXWebApplication
             {
                 using (StreamWriter writer = new StreamWriter(filePath))
                 {
-                    foreach (var cod in dia)
+                    foreach (var cod in lineas)
                     {
                         // Writes one code per line, and a null code becomes an empty line.
-                        writer.WriteLine((cod.codigo??""));
+                        writer.WriteLine(cod.codigo ?? "");
                     }
                 }
             }

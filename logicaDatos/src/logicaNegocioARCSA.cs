@@ -27,7 +27,7 @@ namespace logicaDatos
         /// Returns null when the connection or query fails, and an empty list when the month simply
         /// has no rows.
         /// </summary>
-        public List<MovimientosModel> consutlarMovimientos(int anio, int mes)
+        public List<MovimientosModel> consultarMovimientos(int anio, int mes)
         {
             ObtenerConexion d = new ObtenerConexion("ReporteConsep");
 

@@ -71,8 +71,8 @@ namespace ConsepTests
             var segunda = arcsa.CargarMovimientos(Mes0.Year, Mes0.Month, 3000);
             Assert.Equal(4, segunda.Count);
             Assert.Equal(2, segunda.Count(m => m.repetido == 2));
-            Assert.Equal(segunda.Select(m => m.mov_codigo).OrderBy(c => c), arcsa.consutlarMovimientos(Mes0.Year, Mes0.Month).Select(m => m.mov_codigo).OrderBy(c => c));
-            Assert.Empty(arcsa.consutlarMovimientos(Mes2.Year, Mes2.Month));
+            Assert.Equal(segunda.Select(m => m.mov_codigo).OrderBy(c => c), arcsa.consultarMovimientos(Mes0.Year, Mes0.Month).Select(m => m.mov_codigo).OrderBy(c => c));
+            Assert.Empty(arcsa.consultarMovimientos(Mes2.Year, Mes2.Month));
         }
 
         [Fact]
@@ -80,7 +80,7 @@ namespace ConsepTests
         {
             var mov = arcsa.CargarMovimientos(Mes1.Year, Mes1.Month, 3000).Single(m => m.tipo_mov == "COM");
             Assert.True(arcsa.UpDateFechaMovModel(Mes1.AddDays(19), Mes1.Year, mov.mov_codigo));
-            var leidos = arcsa.consutlarMovimientos(Mes1.Year, Mes1.Month);
+            var leidos = arcsa.consultarMovimientos(Mes1.Year, Mes1.Month);
             Assert.Equal(mov.mov_codigo, leidos.Single(m => m.fecha_mov.StartsWith(Mes1.AddDays(19).ToString("yyyy-MM-dd"))).mov_codigo);
         }
 
