@@ -32,7 +32,7 @@ namespace DXWebApplication
         {
             // ToList materialises the result so the cached session object is a plain list, not a
             // deferred query.
-            List<TipoMovimientosModel> datos = admininistracion.TiposMovimientos().ToList();
+            List<TipoMovimientosModel> datos = administracion.TiposMovimientos().ToList();
             Session["oficinasLicencias"] = datos;
             grdTiposMovimientos.DataSource = datos;
             grdTiposMovimientos.DataBind();
@@ -59,13 +59,13 @@ namespace DXWebApplication
         /// </summary>
         protected void btOK_Click(object sender, EventArgs e)
         {
-            var admininistracion = new logicaDatos.LogicaNegocioAdministracion();
+            var administracion = new logicaDatos.LogicaNegocioAdministracion();
             string mov_codigo = txt_mov_codigo.Text;
             string mov_arcsa = txt_mov_arcsa.Text;
             string descripcion = txt_descripcion.Text;
 
-            bool informacionCI = admininistracion.TiposMovimientos().ToList().Any(m => m.mov_codigo == mov_codigo && m.mov_consep == mov_arcsa && m.mov_descripcion == descripcion);
-            if (!informacionCI)
+            bool yaRegistrado = administracion.TiposMovimientos().ToList().Any(m => m.mov_codigo == mov_codigo && m.mov_consep == mov_arcsa && m.mov_descripcion == descripcion);
+            if (!yaRegistrado)
             {
                 TipoMovimientosModel model = new TipoMovimientosModel()
                 {
@@ -74,7 +74,7 @@ namespace DXWebApplication
                     mov_descripcion =descripcion,
                     mov_usuario_crea = Session["usuariologin"].ToString()
                 };
-                if (admininistracion.UpdateInsertTipoMovimiento(model)) {
+                if (administracion.UpdateInsertTipoMovimiento(model)) {
                     ShowPopupMessage("El movimiento fue agregado correctamente", "Correcto");
                     cargarInformacion();
                 } else {
@@ -107,7 +107,7 @@ namespace DXWebApplication
             };
 
             // Llama al método de actualización de la lógica, pasando el objeto actualizado
-            if (admininistracion.UpdateInsertTipoMovimiento(updatedMovimiento))
+            if (administracion.UpdateInsertTipoMovimiento(updatedMovimiento))
             {
                 ShowPopupMessage("El movimiento fue actualizado correctamente", "Correcto");
             }
@@ -128,7 +128,7 @@ namespace DXWebApplication
             PopupMessageBox.HeaderText = title;
             PopupMessageBox.ShowOnPageLoad = true;
         }
-        private LogicaNegocioAdministracion admininistracion = new LogicaNegocioAdministracion();
+        private LogicaNegocioAdministracion administracion = new LogicaNegocioAdministracion();
         protected void btnOK_cerraralert(object sender, EventArgs e) {
             PopupMessageBox.ShowOnPageLoad = false;
         }

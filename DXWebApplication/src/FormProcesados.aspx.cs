@@ -35,7 +35,7 @@ namespace DXWebApplication
         /// </summary>
         private void cargarInformacion()
         {
-            List<ProductosModel> prodInfo = admininistracion.obtenerProductos();
+            List<ProductosModel> prodInfo = administracion.obtenerProductos();
             Session["periodos"] = prodInfo;
             grdProductos.DataSource = prodInfo;
             grdProductos.DataBind();
@@ -43,7 +43,7 @@ namespace DXWebApplication
 
         private void LoadComboBox()
         {
-            List<ProductosModel> prodInfo = admininistracion.obtenerProductos();
+            List<ProductosModel> prodInfo = administracion.obtenerProductos();
 
             cbProductos.DataSource = prodInfo;
             cbProductos.ValueField = "codigo_articulo";
@@ -65,7 +65,7 @@ namespace DXWebApplication
             // Convert.ToBoolean(null) returns false, so a cleared checkbox is saved as inactive.
             bool cat_estado = Convert.ToBoolean(e.NewValues["cat_estado"]);
 
-            List<ProductosModel> productInformacion = admininistracion.getProductoUnd(codigo_articulo);
+            List<ProductosModel> productInformacion = administracion.getProductoUnd(codigo_articulo);
             var compania = productInformacion.FirstOrDefault()?.compania;
             var codigo_articulos = productInformacion.FirstOrDefault()?.codigo_articulo;
             var nombre_consep = productInformacion.FirstOrDefault()?.nombre_consep;
@@ -83,7 +83,7 @@ namespace DXWebApplication
                     cat_usuario_modificacion = Session["usuariologin"].ToString(),
                     cat_reporta_movimiento =1
                 };
-                if(admininistracion.UpdateInsertProductos(productosModel)) {
+                if(administracion.UpdateInsertProductos(productosModel)) {
                     ShowPopupMessage("El producto fue actualizado correctamente", "Correcto");
                 } else {
                     ShowPopupMessage("Atención hubo problema al actualizar al nuevo producto", "Error");
@@ -103,14 +103,14 @@ namespace DXWebApplication
         /// </summary>
         protected void btOK_Click(object sender, EventArgs e) {
 
-            var admininistracion = new logicaDatos.LogicaNegocioAdministracion();
+            var administracion = new logicaDatos.LogicaNegocioAdministracion();
             // Null when nothing is selected in the combo. The lookup then decides whether the
             // product exists.
             string codigo_articulo = cbProductos.Value?.ToString();
             string codigo_login = tbLogin.Text;
-            string codigo_password = tbPassword.Text;
+            string codigo_consep = tbPassword.Text;
 
-            List<ProductosModel> productInformacion = admininistracion.getProductoUnd(codigo_articulo);
+            List<ProductosModel> productInformacion = administracion.getProductoUnd(codigo_articulo);
 
             var compania = productInformacion.FirstOrDefault()?.compania;
             var codigo_articulos = productInformacion.FirstOrDefault()?.codigo_articulo;
@@ -121,14 +121,14 @@ namespace DXWebApplication
                 ProductosModel productosModel = new ProductosModel() {
                     compania = compania,
                     codigo_articulo = codigo_articulos,
-                    codigo_consep = codigo_password,
+                    codigo_consep = codigo_consep,
                     unidad_medida_consep = unidad_medida_conseps,
                     nombre_consep = nombre_consep,
                     cat_estado = false,
                     cat_usuario_creacion = Session["usuariologin"].ToString(),
                     cat_reporta_movimiento = 1
                 };
-                if(admininistracion.UpdateInsertProductos(productosModel)) {
+                if(administracion.UpdateInsertProductos(productosModel)) {
                     ShowPopupMessage("El producto fue agregado correctamente", "Correcto");
                 } else {
                     ShowPopupMessage("Atención hubo problema al agregar al nuevo producto", "Error");
@@ -147,7 +147,7 @@ namespace DXWebApplication
             PopupMessageBox.HeaderText = title;
             PopupMessageBox.ShowOnPageLoad = true;
         }
-        private LogicaNegocioAdministracion admininistracion = new LogicaNegocioAdministracion();
+        private LogicaNegocioAdministracion administracion = new LogicaNegocioAdministracion();
         protected void btnOK_cerraralert(object sender, EventArgs e) {
             PopupMessageBox.ShowOnPageLoad = false;
         }

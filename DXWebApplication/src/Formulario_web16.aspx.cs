@@ -37,7 +37,7 @@ namespace DXWebApplication
         /// <summary>
         /// This object handles reading and saving periods.
         /// </summary>
-        logicaDatos.LogicaNegocioAdministracion admininistracion = new logicaDatos.LogicaNegocioAdministracion();
+        logicaDatos.LogicaNegocioAdministracion administracion = new logicaDatos.LogicaNegocioAdministracion();
         /// <summary>
         /// IsNewRow is set by InitNewRow and StartRowEditing, but it does not last across requests.
         /// </summary>
@@ -69,7 +69,7 @@ namespace DXWebApplication
 
         private void cargarInformacion()
         {
-            List<PeriodosModel> listperiodo = admininistracion.obtenerPeriodos().ToList();
+            List<PeriodosModel> listperiodo = administracion.obtenerPeriodos().ToList();
             Session["periodos"] = listperiodo;
 
             grdPeriodos.DataSource = listperiodo;
@@ -220,14 +220,14 @@ namespace DXWebApplication
 
             // Only a period that exists and is still open ("A") may be updated. This check is made
             // against fresh data, not the Session cache.
-            if (admininistracion.obtenerPeriodos().ToList().Any(p => p.per_codigo == per_codigo && p.per_estado =="A"))
+            if (administracion.obtenerPeriodos().ToList().Any(p => p.per_codigo == per_codigo && p.per_estado =="A"))
             {
                 PeriodosModel pe = new PeriodosModel()
                 {
                     per_codigo = per_codigo,
                     per_descripcion = per_descripcion
                 };
-                if (admininistracion.UpdateInsertPeriodo(pe))
+                if (administracion.UpdateInsertPeriodo(pe))
                 {
                     ShowPopupMessage("El Periodo fue actualizado correctamente", "Correcto");
                 }
@@ -255,20 +255,20 @@ namespace DXWebApplication
         protected void btOK_Click(object sender, EventArgs e)
         {
            
-            var valorAbanco1 = cbmeses?.Value?.ToString();
+            var valorMes = cbmeses?.Value?.ToString();
             // With no selection, Convert.ToInt32(null) gives 0, so this line does not throw. Empty
             // values are handled below.
-            int per_mes = Convert.ToInt32(valorAbanco1);
+            int per_mes = Convert.ToInt32(valorMes);
             var mestext = cbmeses.SelectedItem?.Text?.ToString();
 
-            var valorAbanco2 = cbAnios?.Value?.ToString();
-            int per_anio = Convert.ToInt32(valorAbanco2);
+            var valorAnio = cbAnios?.Value?.ToString();
+            int per_anio = Convert.ToInt32(valorAnio);
 
             string per_descripcion = tb_descripcion.Text;
 
             string anioy = "";
             int per_codigos = 0;
-            if (string.IsNullOrEmpty(valorAbanco1) || string.IsNullOrEmpty(valorAbanco2))
+            if (string.IsNullOrEmpty(valorMes) || string.IsNullOrEmpty(valorAnio))
             {
                 ASPxPopupControl1.ShowOnPageLoad = false;
                 ShowPopupMessage("Debe seleccionar un mes y un año.", "Informativo");
@@ -277,7 +277,7 @@ namespace DXWebApplication
             {
                 // The code is the year followed by the month, for example "2025"+"01" gives
                 // 202501. This ordering keeps codes in date order.
-                anioy = valorAbanco2 + valorAbanco1;
+                anioy = valorAnio + valorMes;
                 per_codigos = Convert.ToInt32(anioy);
             }
                 
@@ -292,12 +292,12 @@ namespace DXWebApplication
 
             // If month or year is missing, per_codigos is still 0 here, and this branch catches
             // that before anything is saved.
-            if (string.IsNullOrEmpty(valorAbanco1) || string.IsNullOrEmpty(valorAbanco2) || string.IsNullOrEmpty(per_descripcion))
+            if (string.IsNullOrEmpty(valorMes) || string.IsNullOrEmpty(valorAnio) || string.IsNullOrEmpty(per_descripcion))
             {
                 ASPxPopupControl1.ShowOnPageLoad = false;
                 ShowPopupMessage("Faltan datos por ingresar o seleccionar para agregar un nuevo periodo.", "Informativo");
                 
-            }else if (!admininistracion.obtenerPeriodos().ToList().Any(m => m.per_codigo == per_codigos && m.per_mes == per_mes && m.per_anio == per_anio))
+            }else if (!administracion.obtenerPeriodos().ToList().Any(m => m.per_codigo == per_codigos && m.per_mes == per_mes && m.per_anio == per_anio))
             {
                 PeriodosModel pe = new PeriodosModel()
                 {
@@ -309,7 +309,7 @@ namespace DXWebApplication
                     per_estado = per_estado,
                     per_usuario_creacion = Session["usuariologin"].ToString()
                 };
-                if (admininistracion.UpdateInsertPeriodo(pe))
+                if (administracion.UpdateInsertPeriodo(pe))
                 {
                     ASPxPopupControl1.ShowOnPageLoad = false;
                     ShowPopupMessage("El periodo fue agregado correctamente", "Correcto");
@@ -366,7 +366,7 @@ namespace DXWebApplication
         /// </summary>
         protected void bntGenerarExcel(object sender, EventArgs e)
         {
-            var ListPeriodo = admininistracion.obtenerPeriodos().ToList();
+            var ListPeriodo = administracion.obtenerPeriodos().ToList();
 
             bool tieneestado = ListPeriodo.Any(p => p.per_estado == "A" );
 

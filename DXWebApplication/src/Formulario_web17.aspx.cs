@@ -35,7 +35,7 @@ namespace DXWebApplication
         /// <summary>
         /// This object handles reading and updating the company licence and registration data.
         /// </summary>
-        logicaDatos.LogicaNegocioAdministracion admininistracion = new logicaDatos.LogicaNegocioAdministracion();
+        logicaDatos.LogicaNegocioAdministracion administracion = new logicaDatos.LogicaNegocioAdministracion();
 
 
 
@@ -71,7 +71,7 @@ namespace DXWebApplication
         /// </summary>
         private void cargarInformacion()
         {
-            List<ParametrosEmpresaModel> listempresa = admininistracion.Lisempresa().ToList();
+            List<ParametrosEmpresaModel> listempresa = administracion.Lisempresa().ToList();
             Session["Lisempresa"] = listempresa;
 
             grdParamEmpresa.DataSource = listempresa;
@@ -114,7 +114,7 @@ namespace DXWebApplication
                 emp_codigo_sin_movimiento = codigosinmovimiento,
                 emp_usuario_actualiza = Session["usuariologin"].ToString()
             };
-            if (admininistracion.UpdateEmpresa(pemp))
+            if (administracion.UpdateEmpresa(pemp))
             {
                 ShowPopupMessage("El dato fue actualizado correctamente", "Correcto");
             }

@@ -138,10 +138,10 @@ namespace DXWebApplication
         /// </summary>
         public void Periodo()
         {
-            List<PeriodosActivos> lismunicipio = logicaDatosARCSA.PeriodosCerradosAnio();
-            Session["periodos"] = lismunicipio;
+            List<PeriodosActivos> listPeriodos = logicaDatosARCSA.PeriodosCerradosAnio();
+            Session["periodos"] = listPeriodos;
 
-            cbxPeriodo.DataSource = lismunicipio;
+            cbxPeriodo.DataSource = listPeriodos;
             cbxPeriodo.DataBind();
         }
 

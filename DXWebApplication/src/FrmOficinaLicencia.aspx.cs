@@ -11,7 +11,7 @@ namespace DXWebApplication
 {
     public partial class Formulario_web13 : System.Web.UI.Page
     {
-        LogicaNegocioAdministracion admininistracion = new LogicaNegocioAdministracion();
+        LogicaNegocioAdministracion administracion = new LogicaNegocioAdministracion();
         /// <summary>
         /// On a full load the licences are queried. Callbacks rebind from
         /// Session["oficinasLicencias"] instead of querying again.
@@ -39,7 +39,7 @@ namespace DXWebApplication
         {
             // The list is kept in Session so that paging, filtering and editing callbacks can
             // rebind the grid.
-            var oficinasLicencias = admininistracion.Licencias().ToList();
+            var oficinasLicencias = administracion.Licencias().ToList();
             Session["oficinasLicencias"] = oficinasLicencias;
             grdOficinasLicencias.DataSource = oficinasLicencias;
             grdOficinasLicencias.DataBind();
@@ -53,7 +53,7 @@ namespace DXWebApplication
             ASPxComboBox comboBox = sender as ASPxComboBox;
             if (comboBox != null)
             {
-                comboBox.DataSource = admininistracion.ObtenerEmpleados();
+                comboBox.DataSource = administracion.ObtenerEmpleados();
                 comboBox.ValueField = "CEDULA";  
                 comboBox.TextField = "EMPLEADO";
                 comboBox.DataBind();
@@ -64,10 +64,10 @@ namespace DXWebApplication
         protected void btnActualizarOficinas(object sender, EventArgs e)
         {
             string userLog = Session["usuariologin"].ToString();
-            bool response = admininistracion.CopiarOficinas(userLog);
+            bool response = administracion.CopiarOficinas(userLog);
             if (response)
             {
-                bool responseUp = admininistracion.updateEstadosOficinas();
+                bool responseUp = administracion.updateEstadosOficinas();
                 if (responseUp)
                 {
                     ShowPopupMessage("Las oficinas fueron actualizadas correctamente", "Informativo");
@@ -128,7 +128,7 @@ namespace DXWebApplication
                 ofi_nombres_representante = nombre
             };
 
-            bool estado = admininistracion.UpdateOficinaLicencia(modelo);
+            bool estado = administracion.UpdateOficinaLicencia(modelo);
             if (estado)
             {
                 ShowPopupMessage("La oficina fue actualizada correctamente.","Correcto");
@@ -252,7 +252,7 @@ namespace DXWebApplication
             // The page size is inclusive of both ends. For example, BeginIndex 0 and EndIndex 9
             // request 10 items.
             int itemsPerPage = e.EndIndex - e.BeginIndex + 1;
-            var dtResults = admininistracion.ObtenerRepresentantesFiltrados(filter, beginIndex, itemsPerPage);
+            var dtResults = administracion.ObtenerRepresentantesFiltrados(filter, beginIndex, itemsPerPage);
 
             (source as ASPxComboBox).DataSource = dtResults;
             (source as ASPxComboBox).DataBind();

@@ -211,14 +211,14 @@ namespace logicaDatos
         not in(select ofi_codigo from CONSEP_OficinasLicencias) and (o.SUCURSAL='002' or o.SUCURSAL='003' or o.SUCURSAL='004' or o.SUCURSAL='008' or o.SUCURSAL='009')
         and o.oficina not in('000','TOT')and o.estado='A';";
 
-                using (SqlConnection goleadorSQLConnection2 = new SqlConnection(conex.connectionString))
+                using (SqlConnection con = new SqlConnection(conex.connectionString))
                 {
-                    goleadorSQLConnection2.Open();
+                    con.Open();
 
-                    using (SqlCommand updateCommand2 = new SqlCommand(insertOficinaLicencia, goleadorSQLConnection2))
+                    using (SqlCommand cmd = new SqlCommand(insertOficinaLicencia, con))
                     {
-                        updateCommand2.Parameters.AddWithValue("@NombreCorto", (object)nombreCorto ?? DBNull.Value);
-                        updateCommand2.ExecuteNonQuery();
+                        cmd.Parameters.AddWithValue("@NombreCorto", (object)nombreCorto ?? DBNull.Value);
+                        cmd.ExecuteNonQuery();
                     }
                 }
 
@@ -246,13 +246,13 @@ namespace logicaDatos
             update CONSEP_OficinasLicencias set ofi_estado = o.estado, ofi_franquicia = o.es_franquicia from CONSEP_OficinasLicencias c, EASY.EasyGestionEmpresarial.dbo.oficina o
      where c.ofi_codigo collate SQL_Latin1_General_CP1_CI_AS = o.oficina and (c.ofi_estado collate SQL_Latin1_General_CP1_CI_AS <> o.estado or c.ofi_franquicia collate SQL_Latin1_General_CP1_CI_AS <> o.es_franquicia or c.ofi_franquicia is null); ";
 
-                using (SqlConnection goleadorSQLConnection2 = new SqlConnection(conex.connectionString))
+                using (SqlConnection con = new SqlConnection(conex.connectionString))
                 {
-                    goleadorSQLConnection2.Open();
+                    con.Open();
 
-                    using (SqlCommand updateCommand2 = new SqlCommand(updateSql, goleadorSQLConnection2))
+                    using (SqlCommand cmd = new SqlCommand(updateSql, con))
                     {
-                        updateCommand2.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                 }
 
@@ -367,7 +367,7 @@ namespace logicaDatos
         /// The company row is identified by emp_ruc. The result is true only if at least one row
         /// was updated. A null property value is saved as NULL.
         /// </summary>
-        public bool UpdateEmpresa(ParametrosEmpresaModel oficina)
+        public bool UpdateEmpresa(ParametrosEmpresaModel empresa)
         {
             ObtenerConexion conex = new ObtenerConexion("ReporteConsep");
             using (var con = new SqlConnection(conex.connectionString))
@@ -380,12 +380,12 @@ namespace logicaDatos
                              emp_fecha_actualizacion = getdate()
                          WHERE emp_ruc = @emp_ruc", con))
             {
-                cmd.Parameters.AddWithValue("@emp_ruc", oficina.emp_ruc);
-                cmd.Parameters.AddWithValue("@emp_codigo_empresa_consep", (object)oficina.emp_codigo_empresa_consep ?? DBNull.Value);
-                cmd.Parameters.AddWithValue("@emp_licencia_consep", (object)oficina.emp_licencia_consep ?? DBNull.Value);
-                cmd.Parameters.AddWithValue("@emp_razon_social", (object)oficina.emp_razon_social ?? DBNull.Value);
-                cmd.Parameters.AddWithValue("@emp_codigo_sin_movimiento", (object)oficina.emp_codigo_sin_movimiento ?? DBNull.Value);
-                cmd.Parameters.AddWithValue("@emp_usuario_actualiza", (object)oficina.emp_usuario_actualiza ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_ruc", empresa.emp_ruc);
+                cmd.Parameters.AddWithValue("@emp_codigo_empresa_consep", (object)empresa.emp_codigo_empresa_consep ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_licencia_consep", (object)empresa.emp_licencia_consep ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_razon_social", (object)empresa.emp_razon_social ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_codigo_sin_movimiento", (object)empresa.emp_codigo_sin_movimiento ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@emp_usuario_actualiza", (object)empresa.emp_usuario_actualiza ?? DBNull.Value);
                 con.Open();
                 return cmd.ExecuteNonQuery() > 0;
             }

@@ -309,15 +309,15 @@ namespace logicaDatos
             {
                 // The empty list is always replaced by the query result, so the method never
                 // returns this initial instance.
-                List<PeriodosActivos> charges = new List<PeriodosActivos>();
+                List<PeriodosActivos> periodos = new List<PeriodosActivos>();
                 using (SqlConnection connection = new SqlConnection(d.connectionString))
                 {
                     connection.Open();
 
-                     charges = connection.Query<PeriodosActivos>(ConsultasSQL.PeriodoActivoSQL()).AsList();
+                     periodos = connection.Query<PeriodosActivos>(ConsultasSQL.PeriodoActivoSQL()).AsList();
                 }
                 // ToList makes a second copy of the list Dapper already built with AsList.
-                return charges.ToList();
+                return periodos.ToList();
             }
             catch (Exception)
             {
@@ -333,14 +333,14 @@ namespace logicaDatos
             ObtenerConexion d = new ObtenerConexion("ReporteConsep");
             try
             {
-                List<PeriodosActivos> charges = new List<PeriodosActivos>();
+                List<PeriodosActivos> periodos = new List<PeriodosActivos>();
                 using (SqlConnection connection = new SqlConnection(d.connectionString))
                 {
                     connection.Open();
 
-                    charges = connection.Query<PeriodosActivos>(ConsultasSQL.PeriodosCerradosAnioSQL()).AsList();
+                    periodos = connection.Query<PeriodosActivos>(ConsultasSQL.PeriodosCerradosAnioSQL()).AsList();
                 }
-                return charges.ToList();
+                return periodos.ToList();
             }
             catch (Exception)
             {
