@@ -59,7 +59,6 @@ namespace DXWebApplication
         /// </summary>
         protected void btOK_Click(object sender, EventArgs e)
         {
-            var administracion = new logicaDatos.LogicaNegocioAdministracion();
             string mov_codigo = txt_mov_codigo.Text;
             string mov_arcsa = txt_mov_arcsa.Text;
             string descripcion = txt_descripcion.Text;

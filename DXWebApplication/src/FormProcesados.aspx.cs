@@ -61,7 +61,6 @@ namespace DXWebApplication
        
             string codigo_articulo = e.Keys["codigo_articulo"].ToString();
             string codigo_consep = e.NewValues["codigo_consep"]?.ToString();
-            string unidad_medida_consep = e.NewValues["unidad_medida_consep"]?.ToString();
             // Convert.ToBoolean(null) returns false, so a cleared checkbox is saved as inactive.
             bool cat_estado = Convert.ToBoolean(e.NewValues["cat_estado"]);
 
@@ -103,11 +102,9 @@ namespace DXWebApplication
         /// </summary>
         protected void btOK_Click(object sender, EventArgs e) {
 
-            var administracion = new logicaDatos.LogicaNegocioAdministracion();
             // Null when nothing is selected in the combo. The lookup then decides whether the
             // product exists.
             string codigo_articulo = cbProductos.Value?.ToString();
-            string codigo_login = tbLogin.Text;
             string codigo_consep = tbPassword.Text;
 
             List<ProductosModel> productInformacion = administracion.getProductoUnd(codigo_articulo);

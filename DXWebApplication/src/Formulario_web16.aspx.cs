@@ -259,7 +259,7 @@ namespace DXWebApplication
             // With no selection, Convert.ToInt32(null) gives 0, so this line does not throw. Empty
             // values are handled below.
             int per_mes = Convert.ToInt32(valorMes);
-            var mestext = cbmeses.SelectedItem?.Text?.ToString();
+            var mestext = cbmeses.SelectedItem?.Text;
 
             var valorAnio = cbAnios?.Value?.ToString();
             int per_anio = Convert.ToInt32(valorAnio);
@@ -284,9 +284,6 @@ namespace DXWebApplication
 
 
             string per_estado = "A";
-            // The master page sends a request with no logged-in user back to the login page, so
-            // the user is set here.
-            var usuariologeado = Session["usuariologin"].ToString();
 
 
 

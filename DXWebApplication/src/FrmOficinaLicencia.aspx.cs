@@ -89,7 +89,6 @@ namespace DXWebApplication
         protected void grdProductos_RowUpdating(object sender, ASPxDataUpdatingEventArgs e)
         {
             string codigoOficina = e.Keys["ofi_codigo"].ToString();
-            string oficina = e.NewValues["ofi_nombre"]?.ToString();
             string licencia = e.NewValues["ofi_licencia"]?.ToString();
             string cedula = string.Empty;
             string nombre = string.Empty;
@@ -103,7 +102,7 @@ namespace DXWebApplication
                 {
                     // When no representative is selected, cedula ends up null and the name empty.
                     cedula = comboBox.SelectedItem?.Value?.ToString();
-                    nombre = comboBox.SelectedItem?.Text?.ToString();
+                    nombre = comboBox.SelectedItem?.Text;
                     string entrada = nombre ?? string.Empty;
                     // The first space-separated word of the display text is dropped. For example
                     // "A B C" is stored as "B C".
@@ -240,7 +239,7 @@ namespace DXWebApplication
             GridViewEditingMode selectedMode = (GridViewEditingMode)Enum.Parse(typeof(GridViewEditingMode), "PopupEditForm");
 
             grdOficinasLicencias.SettingsEditing.Mode = selectedMode;
-            ((grdOficinasLicencias.Columns[0] as GridViewCommandColumn)).Visible = !Equals(selectedMode, GridViewEditingMode.Batch);
+            (grdOficinasLicencias.Columns[0] as GridViewCommandColumn).Visible = !Equals(selectedMode, GridViewEditingMode.Batch);
         }
 
         /* ----  CARGA DEL COMBOBOX POR BUSQUEDA - SERVER - SQL SIN CACHE LIMIT  -------*/
@@ -264,7 +263,6 @@ namespace DXWebApplication
         protected void grdOficinasLicencias_RowUpdating(object sender, ASPxDataUpdatingEventArgs e)
         {
             //Cancelar la fila en edición y finalizar el modo de edición
-            string productName = e.Keys["ofi_codigo"].ToString();
             e.Cancel = true;
             grdOficinasLicencias.CancelEdit();
             BindData();

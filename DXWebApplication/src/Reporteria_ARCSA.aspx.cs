@@ -266,7 +266,7 @@ namespace DXWebApplication
             GridViewEditingMode selectedMode = (GridViewEditingMode)Enum.Parse(typeof(GridViewEditingMode), "PopupEditForm");
 
             grdReporteCabecera.SettingsEditing.Mode = selectedMode;
-            ((grdReporteCabecera.Columns[0] as GridViewCommandColumn)).Visible = !Equals(selectedMode, GridViewEditingMode.Batch);
+            (grdReporteCabecera.Columns[0] as GridViewCommandColumn).Visible = !Equals(selectedMode, GridViewEditingMode.Batch);
         }
     }
 }

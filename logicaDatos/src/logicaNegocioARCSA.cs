@@ -307,17 +307,14 @@ namespace logicaDatos
             ObtenerConexion d = new ObtenerConexion("ReporteConsep");
             try
             {
-                // The empty list is always replaced by the query result, so the method never
-                // returns this initial instance.
-                List<PeriodosActivos> periodos = new List<PeriodosActivos>();
+                List<PeriodosActivos> periodos;
                 using (SqlConnection connection = new SqlConnection(d.connectionString))
                 {
                     connection.Open();
 
                      periodos = connection.Query<PeriodosActivos>(ConsultasSQL.PeriodoActivoSQL()).AsList();
                 }
-                // ToList makes a second copy of the list Dapper already built with AsList.
-                return periodos.ToList();
+                return periodos;
             }
             catch (Exception)
             {
@@ -333,14 +330,14 @@ namespace logicaDatos
             ObtenerConexion d = new ObtenerConexion("ReporteConsep");
             try
             {
-                List<PeriodosActivos> periodos = new List<PeriodosActivos>();
+                List<PeriodosActivos> periodos;
                 using (SqlConnection connection = new SqlConnection(d.connectionString))
                 {
                     connection.Open();
 
                     periodos = connection.Query<PeriodosActivos>(ConsultasSQL.PeriodosCerradosAnioSQL()).AsList();
                 }
-                return periodos.ToList();
+                return periodos;
             }
             catch (Exception)
             {
